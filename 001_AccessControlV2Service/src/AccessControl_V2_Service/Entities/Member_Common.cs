@@ -1,0 +1,53 @@
+using System.Runtime.Serialization;
+using Microsoft.ApplicationBlocks.Data;
+using System.Data.SqlClient;
+
+namespace AccessControl_V2_Service.Entities
+{
+    /// <summary>
+    /// This class represents an Member_Common for View 
+    /// Sync Direction:  Download
+    /// </summary>
+    [DataContract]
+    public class MemberCommon
+    {
+        [DataMember]
+        public int Memberid { get; set; }
+        [DataMember]
+        public string Membername { get; set; }
+        [DataMember]
+        public string Clienttype { get; set; }
+        [DataMember]
+        public string Clientrep { get; set; }
+        [DataMember]
+        public string Centername { get; set; }
+        [DataMember]
+        public string Birthdate { get; set; }
+        [DataMember]
+        public string ShowBirthdayIcon { get; set; }
+        [DataMember]
+        public int Centerid { get; set; }
+        [DataMember]
+        public string Meco_officeTelNO { get; set; }
+        [DataMember]
+        public string Meco_homeno { get; set; }
+        [DataMember]
+        public string Meco_mobileno { get; set; }
+        [DataMember]
+        public string Meco_secondmobileno { get; set; }
+        [DataMember]
+        public string Meco_EmailAddress { get; set; }
+        [DataMember]
+        public string MemberImagePath { get; set; }
+        [DataMember]
+        public string Meco_Gender { get; set; }
+        [DataMember]
+        public string TenantLocation { get; set; }
+        [DataMember]
+        public string Age { get; set; }
+        [DataMember]
+        public string Meco_enrollmentkey { get; set; }
+        [DataMember]
+        public long Meco_enrollmentkey_New { get; set; }
+    }
+}
