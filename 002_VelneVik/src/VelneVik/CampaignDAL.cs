@@ -5,7 +5,6 @@ using System.Text;
 using MySql.Data;
 using MySql.Data.MySqlClient;
 using Microsoft.ApplicationBlocks.Data;
-using AldeRix.CylaRio;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -5,16 +5,11 @@ using System.Data;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using AldeRix.VelneVik.Helpers;
 using AldeRix.VelneVik;
-using AldeRix.VelneVik.FfConnectionSettings.BAL;
-using AldeRix.CylaRio.ModelsCommon;
 
 using MySql.Data;
 using MySql.Data.MySqlClient;
 using Microsoft.ApplicationBlocks.Data;
-using AldeRix.CylaRio;
-using AldeRix.CylaRio.MemberSettingEntity;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
