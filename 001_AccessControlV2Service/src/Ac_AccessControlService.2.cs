@@ -4,7 +4,6 @@ using System.ServiceModel;
 using System.ServiceModel.Web;
 using System.Collections;
 using AldeRix.FFBusinessLogic;
-using AldeRix.VelneVik;
 using System.Web;
 using AldeRix.FFBusinessLogic.Helper;
 using MySql.Data.MySqlClient;
@@ -142,8 +141,8 @@ namespace AccessControl_V2_Service
                 objPf.PurposeName = objSchedule.PurposeName;
 
                 /** This will convert local date to tenant's timezone date **/
-                objPf.StartDate = TimeZoneConverter.ToDateTimeOffset((DateTime)objSchedule.StartDate, TenantMachineConfig.TimeZone);
-                objPf.EndDate = TimeZoneConverter.ToDateTimeOffset((DateTime)objSchedule.EndDate, TenantMachineConfig.TimeZone);
+                objPf.StartDate = TimeZoneConverter.ToDateTimeOffset((DateTime)objSchedule.StartDate, AuthMachineTenantConfig.TimeZone);
+                objPf.EndDate = TimeZoneConverter.ToDateTimeOffset((DateTime)objSchedule.EndDate, AuthMachineTenantConfig.TimeZone);
 
                 objPf.IsSchedule = objSchedule.IsSchedule;
                 objPf.Comments = objSchedule.Comments;

@@ -8,7 +8,6 @@ using AccessControl_V2_Service.Entities;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using GripSMS;
 
 namespace AccessControl_V2_Service
 {

@@ -8,6 +8,7 @@ using MySql.Data.MySqlClient;
 using System.Net;
 using AccessControl_V2_Service;
 using AccessControl_V2_Service.DataAccessLayer;
+using Microsoft.ApplicationBlocks.Data;
 
 public class sendmailwiththread
     {

@@ -76,7 +76,7 @@ namespace AccessControl_V2_Service
             }
             catch (Exception)
             {
-                this.PushEvent -= caller;
+                PushEvent -= caller;
             }
         }
 
@@ -402,7 +402,7 @@ namespace AccessControl_V2_Service
 
                 try
                 {
-                    dsSMSMemberAccessDenChk = DataAccessLayer.SqlHelper.ExecuteDataset(DataAccessLayer.DataProvider.GetConnection(), "proc_getAccessDeniedSetting", instantIntimationSentItem.MemberID, instantIntimationSentItem.TenantID);
+                    dsSMSMemberAccessDenChk = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(DataAccessLayer.DataProvider.GetConnection(), "proc_getAccessDeniedSetting", instantIntimationSentItem.MemberID, instantIntimationSentItem.TenantID);
 
                     if (dsSMSMemberAccessDenChk.Tables.Count > 3)
                     {

@@ -1,9 +1,6 @@
 using System.ServiceModel;
 using System.Web;
 using VelneVik;
-using FFBusinessLogic;
-using FFBusinessEntity;
-using GripSMS;
 using System.Net.Mail;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using AccessControl_V2_Service.BusinessLogic;
 using AccessControl_V2_Service.Common;
 using AccessControl_V2_Service.DataAccessLayer;
 using AccessControl_V2_Service.Entities;

@@ -1,7 +1,6 @@
 using AccessControl_V2_Service.Common;
 using AccessControl_V2_Service.DataAccessLayer;
 using AccessControl_V2_Service.Entities;
-using Controller_V2_Service.DA_Log;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Json;

@@ -1,3 +1,4 @@
+using Microsoft.ApplicationBlocks.Data;
 using MySql.Data.MySqlClient;
 using System;
 using System.Data;
@@ -78,7 +79,7 @@ namespace AccessControl_V2_Service.DataAccessLayer
 
         }
        
-        public static MySqlDataReader AC_AccessVerificationCustomer_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader AC_AccessVerificationCustomer_GetAll_Sync(params MySqlParameter[] param)
         {
            
             try
@@ -104,7 +105,7 @@ namespace AccessControl_V2_Service.DataAccessLayer
         }
 
 
-        public static MySqlDataReader AC_AccessVerificationCustomer_GetAll_Sync_Batchwise(MySqlParameter[] param)
+        public static MySqlDataReader AC_AccessVerificationCustomer_GetAll_Sync_Batchwise(params MySqlParameter[] param)
         {
 
             try
@@ -135,7 +136,7 @@ namespace AccessControl_V2_Service.DataAccessLayer
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_MemberProduct_Freeze_GetAll_Sync, param);
 
         }
-        public static MySqlDataReader Ac_MemberEnrollment_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader Ac_MemberEnrollment_GetAll_Sync(params MySqlParameter[] param)
         {
 
             try
@@ -272,12 +273,12 @@ namespace AccessControl_V2_Service.DataAccessLayer
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_USERTIMESTAMP_GETALL_SYNC, param);
 
         }
-        public static MySqlDataReader Ac_UserShift_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader Ac_UserShift_GetAll_Sync(params MySqlParameter[] param)
         {
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_USERSHIFT_GETALL_SYNC, param);
 
         }
-        public static MySqlDataReader Ac_UserShiftTimeStamp_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader Ac_UserShiftTimeStamp_GetAll_Sync(params MySqlParameter[] param)
         {
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_USERSHIFTTIMESTAMP_GETALL_SYNC, param);
 
@@ -288,57 +289,57 @@ namespace AccessControl_V2_Service.DataAccessLayer
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_VALIDATEMACHINECONFIG, param);
 
         }
-        public static MySqlDataReader CountryMaster_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader CountryMaster_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_COUNTRYMASTER_GETALL_SYNC, param);
 
         }
 
-        public static MySqlDataReader StateMaster_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader StateMaster_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_STATEMASTER_GETALL_SYNC, param);
 
         }
 
-        public static MySqlDataReader CityMaster_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader CityMaster_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_CITYMASTER_GETALL_SYNC, param);
 
         }
-        public static MySqlDataReader ShiftMaster_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader ShiftMaster_GetAll_Sync(params MySqlParameter[] param)
         {
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_SHIFTMASTER_GETALL_SYNC, param);
 
         }
-        public static MySqlDataReader ReciprocityTenantGroup_GetByTenantId(MySqlParameter[] param)
+        public static MySqlDataReader ReciprocityTenantGroup_GetByTenantId(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_RECIPROCITYTENANTGROUP_GETBYTENANTID, param);
 
         }
-        public static MySqlDataReader Ac_Users_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader Ac_Users_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_AC_USERS_GETALL_SYNC, param);
 
         }
 
-        public static MySqlDataReader Schedule_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader Schedule_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_SCHEDULE_GETALL_SYNC, param);
 
         }
-        public static MySqlDataReader ScheduleXref_Members_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader ScheduleXref_Members_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_ScheduleXref_Members_GetAll_Sync, param);
 
         }
-        public static MySqlDataReader ScheduleXref_Users_GetAll_Sync(MySqlParameter[] param)
+        public static MySqlDataReader ScheduleXref_Users_GetAll_Sync(params MySqlParameter[] param)
         {
 
             return SqlHelper.ExecuteReader(DataProvider.GetConnection(), S_AC_V2_ScheduleXref_Users_GetAll_Sync, param);

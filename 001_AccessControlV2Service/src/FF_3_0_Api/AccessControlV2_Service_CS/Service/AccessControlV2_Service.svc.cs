@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using FFBusinessEntity;
-using FFBusinessLogic;
 using VelneVik;
-using MicroSoft.ApplicationBlocks.Data;
 using System.ServiceModel;
 using System.Web;
 using System.IO;
@@ -13,10 +10,8 @@ using System.ServiceModel.Channels;
 using AccessControl_V2_Service.Entities;
 using AccessControl_V2_Service.DataAccessLayer;
 using AccessControl_V2_Service.Common;
-using AuthenticateService.Entities;
 using MySql.Data.MySqlClient;
 using System.Data;
-using AccessControl_V2_Service.Business_Layer;
 namespace AccessControl_V2_Service
 {
     public partial class Ac_AccessControlService:IAc_AccessControlService
