@@ -124,6 +124,17 @@ BEGIN
   WHERE m.TenantId = p_Tenantid AND m.MachineId = p_MachineId;
 END //
 
+-- machines of the same tenant or of a tenant in the same tenant group; the raising machine only when asked
+CREATE OR REPLACE PROCEDURE Ac_V2_AuthMachineTenantConfig_GetRelatedMachines(IN p_TenantId INT, IN p_MachineId INT, IN p_SendToEventRaisor TINYINT)
+BEGIN
+  SELECT m.TenantId AS Tenantid, m.MachineId
+  FROM Ac_AuthMachineTenantConfig m
+  JOIN Tenant t ON t.tent_id = m.TenantId
+  JOIN Tenant r ON r.tent_id = p_TenantId
+  WHERE (m.TenantId = p_TenantId OR (r.tent_groupid IS NOT NULL AND r.tent_groupid <> 0 AND t.tent_groupid = r.tent_groupid))
+    AND (p_SendToEventRaisor = 1 OR NOT (m.TenantId = p_TenantId AND m.MachineId = p_MachineId));
+END //
+
 -- ============================================================ procedures: member search
 CREATE OR REPLACE PROCEDURE Proc_QuickSearch_Filter(IN p_TenantId INT, IN p_UserId INT, IN p_ColumnName VARCHAR(100),
   IN p_ColumnValue VARCHAR(255), IN p_SortColumn VARCHAR(100), IN p_SortOrder VARCHAR(10), IN p_StartRowIndex INT, IN p_MaximumRows INT)

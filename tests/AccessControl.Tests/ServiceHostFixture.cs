@@ -65,6 +65,12 @@ namespace AccessControl.Tests
         { this.Users.Enqueue(Users); Received.Add("Users"); }
         public void Receive_ScheduleFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, Schedule[] Schedule)
         { Received.Add("Schedule"); }
+        public void Receive_ScheduleXref_MembersFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, ScheduleXref_Members[] Xref_Members)
+        { Received.Add("ScheduleXref_Members"); }
+        public void Receive_ScheduleXref_UsersFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, ScheduleXref_Users[] Xref_Users)
+        { Received.Add("ScheduleXref_Users"); }
+        public void Receive_ReciprocityTenantGroupFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, AC_ReciprocityTenantGroup[] ReciprocityTenantGroup)
+        { Received.Add("ReciprocityTenantGroup"); }
     }
 
     /// <summary>A machine: a duplex client over the service's own contract.</summary>

@@ -415,7 +415,7 @@ namespace AccessControl_V2_Service
                     {
                         Send_MachineConfigFromServer(MachineConfigsFromServer.ToArray());
                     }
-                    List<AC_Users> UsersListFromServer = Ac_Users_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), string.Empty, string.Empty);
+                    List<AC_Users> UsersListFromServer = Ac_Users_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), MachineConfigsFromServer[0].MachineKey, string.Empty);
                     if (UsersListFromServer.Count > 0)
                     {
                         Send_AC_UsersFromServer(MachineConfigsFromServer.ToArray(), UsersListFromServer);
@@ -428,7 +428,6 @@ namespace AccessControl_V2_Service
         public void Send_MemberTimeStampFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<Ac_MemberTimeStamp> MemberTimeStamp)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
             MessageArguments.msgType = MessageType.ReceiveMemberTimeStamp;
             MessageArguments.MemberTimeStamp = MemberTimeStamp.ToArray();
@@ -439,9 +438,8 @@ namespace AccessControl_V2_Service
         public void Send_MemberEnrollmentFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<Ac_MemberEnrollment> MemberEnrollment)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
-            MessageArguments.msgType = MessageType.ReceiveMemberTimeStamp;
+            MessageArguments.msgType = MessageType.ReceiveMemberEnrollment;
             MessageArguments.MemberEnrollment = MemberEnrollment.ToArray();
             MessageArguments.MachineConfig = MachineConfig;
             BroadcastMessage(MessageArguments, MachineConfig);
@@ -451,9 +449,8 @@ namespace AccessControl_V2_Service
         {
 
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
-            MessageArguments.msgType = MessageType.ReceiveMemberTimeStamp;
+            MessageArguments.msgType = MessageType.ReceiveAccessVerification;
             MessageArguments.AccessVerification = AccessVerification.ToArray();
             MessageArguments.MachineConfig = MachineConfig;
             BroadcastMessage(MessageArguments, MachineConfig);
@@ -462,9 +459,8 @@ namespace AccessControl_V2_Service
         public void Send_MachineConfigFromServer(Ac_AuthMachineTenantConfig[] MachineConfig)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
-            MessageArguments.msgType = MessageType.ReceiveMemberTimeStamp;
+            MessageArguments.msgType = MessageType.ReceiveAuthMachineTenantConfig;
             MessageArguments.MachineConfig = MachineConfig;
             BroadcastMessage(MessageArguments, MachineConfig);
         }
@@ -472,7 +468,6 @@ namespace AccessControl_V2_Service
         public void Send_ScheduleFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<Entities.Schedule> Schedule)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
             MessageArguments.msgType = MessageType.ReceiveSchedule;
             MessageArguments.Schedule = Schedule.ToArray();
@@ -483,7 +478,6 @@ namespace AccessControl_V2_Service
         public void Send_ScheduleXref_MembersFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<ScheduleXref_Members> Xref_Members)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
             MessageArguments.msgType = MessageType.ReceiveScheduleXref_Members;
             MessageArguments.Xref_Members = Xref_Members.ToArray();
@@ -494,7 +488,6 @@ namespace AccessControl_V2_Service
         public void Send_ScheduleXref_UsersFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<ScheduleXref_Users> Xref_Users)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
             MessageArguments.msgType = MessageType.ReceiveScheduleXref_Users;
             MessageArguments.Xref_Users = Xref_Users.ToArray();
@@ -505,7 +498,6 @@ namespace AccessControl_V2_Service
         public void Send_AC_UsersFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<AC_Users> Users)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
             MessageArguments.msgType = MessageType.ReceiveUsers;
             MessageArguments.Users = Users.ToArray();
@@ -516,9 +508,8 @@ namespace AccessControl_V2_Service
         public void Send_AC_ReciprocityTenantGroupFromServer(Ac_AuthMachineTenantConfig[] MachineConfig, List<AC_ReciprocityTenantGroup> ReciprocityTenantGroup)
         {
             myEventHandler = new PushEventHandler(MyEventHandler);
-            callback = OperationContext.Current.GetCallbackChannel<IAc_AccessControlService_CallBack>();
             PushEventArgs MessageArguments = new PushEventArgs();
-            MessageArguments.msgType = MessageType.ReceiveUsers;
+            MessageArguments.msgType = MessageType.ReceiveReciprocityTenantGroup;
             MessageArguments.ReciprocityTenantGroup = ReciprocityTenantGroup.ToArray();
             MessageArguments.MachineConfig = MachineConfig;
             BroadcastMessage(MessageArguments, MachineConfig);

@@ -131,6 +131,8 @@ namespace AccessControl_V2_Service
 
         #region Push
         [OperationContract]
+        List<Ac_AuthMachineTenantConfig> Ac_AuthMachineTenantConfig_ReadFromServer(int TenantId, int MachineId, string MachineKey);
+        [OperationContract]
         void SendDatatoAllRelatedMachines(Ac_AuthMachineTenantConfig ClientMachine, bool SendToEventRaisor);
         [OperationContract]
         void SendDatatoAllRelatedMachines_ByUser();
@@ -172,5 +174,11 @@ namespace AccessControl_V2_Service
         void Receive_UserFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, AC_Users[] Users);
         [OperationContract(IsOneWay = true)]
         void Receive_ScheduleFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, Schedule[] Schedule);
+        [OperationContract(IsOneWay = true)]
+        void Receive_ScheduleXref_MembersFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, ScheduleXref_Members[] Xref_Members);
+        [OperationContract(IsOneWay = true)]
+        void Receive_ScheduleXref_UsersFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, ScheduleXref_Users[] Xref_Users);
+        [OperationContract(IsOneWay = true)]
+        void Receive_ReciprocityTenantGroupFromServer(string Message, Ac_AuthMachineTenantConfig MachineConfig, AC_ReciprocityTenantGroup[] ReciprocityTenantGroup);
     }
 }

@@ -57,6 +57,18 @@ namespace AccessControl_V2_Service
                     case MessageType.ReceiveSchedule:
                         callback.Receive_ScheduleFromServer("", e.MachineConfig[0], e.Schedule);
                         break;
+
+                    case MessageType.ReceiveScheduleXref_Members:
+                        callback.Receive_ScheduleXref_MembersFromServer("", e.MachineConfig[0], e.Xref_Members);
+                        break;
+
+                    case MessageType.ReceiveScheduleXref_Users:
+                        callback.Receive_ScheduleXref_UsersFromServer("", e.MachineConfig[0], e.Xref_Users);
+                        break;
+
+                    case MessageType.ReceiveReciprocityTenantGroup:
+                        callback.Receive_ReciprocityTenantGroupFromServer("", e.MachineConfig[0], e.ReciprocityTenantGroup);
+                        break;
                 }
             }
             catch (Exception ex)

@@ -23,6 +23,7 @@ namespace AccessControl_V2_Service
         ReceiveScheduleXref_Members,
         ReceiveScheduleXref_Users,
         ReceiveFaceTemplate,
-        ReceiveFaceImage
+        ReceiveFaceImage,
+        ReceiveReciprocityTenantGroup
     }
 }
