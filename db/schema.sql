@@ -52,8 +52,10 @@ CREATE TABLE IF NOT EXISTS Ac_AuthMachineTenantConfig (
   EditableShiftTiming TINYINT(1) DEFAULT 0,
   HostUrl VARCHAR(500),
   ReaderType VARCHAR(50),
+  UsersPushedEventId BIGINT DEFAULT 0,
   UNIQUE KEY uq_machine_key (TenantId, MachineKey)
 );
+ALTER TABLE Ac_AuthMachineTenantConfig ADD COLUMN IF NOT EXISTS UsersPushedEventId BIGINT DEFAULT 0;
 
 -- ============================================================ members
 CREATE TABLE IF NOT EXISTS Ac_MemberEnrollment (
@@ -133,6 +135,18 @@ BEGIN
   JOIN Tenant r ON r.tent_id = p_TenantId
   WHERE (m.TenantId = p_TenantId OR (r.tent_groupid IS NOT NULL AND r.tent_groupid <> 0 AND t.tent_groupid = r.tent_groupid))
     AND (p_SendToEventRaisor = 1 OR NOT (m.TenantId = p_TenantId AND m.MachineId = p_MachineId));
+END //
+
+-- machines whose tenant's staff (Ac_Users) changed since their users were last pushed; marks them pushed
+CREATE OR REPLACE PROCEDURE Ac_V2_AuthMachineTenantConfig_GetRelatedMachines_ByUser()
+BEGIN
+  CREATE OR REPLACE TEMPORARY TABLE tmp_user_machines AS
+    SELECT m.TenantId AS Tenantid, m.MachineId, MAX(u.EventId) AS LastEventId
+    FROM Ac_AuthMachineTenantConfig m JOIN Ac_Users u ON u.TenantId = m.TenantId AND u.EventId > m.UsersPushedEventId
+    GROUP BY m.TenantId, m.MachineId;
+  UPDATE Ac_AuthMachineTenantConfig m JOIN tmp_user_machines t ON t.MachineId = m.MachineId SET m.UsersPushedEventId = t.LastEventId;
+  SELECT Tenantid, MachineId FROM tmp_user_machines;
+  DROP TEMPORARY TABLE tmp_user_machines;
 END //
 
 -- ============================================================ procedures: member search

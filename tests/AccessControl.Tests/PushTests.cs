@@ -17,7 +17,8 @@ namespace AccessControl.Tests
 
         private static string GetPage(string query)
         {
-            using (var web = new WebClient()) return web.DownloadString("http://127.0.0.1:8524/GetRequest.aspx?" + query);
+            try { using (var web = new WebClient()) return web.DownloadString("http://127.0.0.1:8524/GetRequest.aspx?" + query); }
+            catch (WebException ex) { throw new System.Exception(new System.IO.StreamReader(ex.Response.GetResponseStream()).ReadToEnd()); }
         }
 
         // J11: the GetRequest page makes the service push machine details to the related connected machines.
@@ -38,6 +39,24 @@ namespace AccessControl.Tests
                 Assert.Equal(related, details.MachineId);
                 Assert.Equal("Door PUSH-B", details.FriendlyName);
                 Assert.False(otherMachine.Callback.Received.TryTake(out what, TimeSpan.FromSeconds(2)));
+            }
+        }
+
+        // J11: SendAcUsers pushes their users to the machines whose staff changed.
+        [Fact]
+        public void SendAcUsers_pushes_users_to_machines_whose_staff_changed()
+        {
+            TestDb.AddMachine(9604, "PUSH-D");
+            TestDb.Exec(@"DELETE FROM Ac_Users WHERE TenantId = 9604;
+                INSERT INTO Ac_Users (UserId, TenantId, UserName, EventId) SELECT 77, 9604, 'Ravi', IFNULL(MAX(EventId), 0) + 1 FROM Ac_Users;");
+            using (var machine = Connect(9604, "PUSH-D"))
+            {
+                GetPage("SendAcUsers=1");
+
+                Assert.True(machine.Callback.Received.TryTake(out _, TimeSpan.FromSeconds(20)));
+                Assert.True(machine.Callback.Received.TryTake(out _, TimeSpan.FromSeconds(20)));
+                Assert.True(machine.Callback.Users.TryPeek(out AC_Users[] users));
+                Assert.Equal(new[] { 77 }, System.Array.ConvertAll(users, u => u.UserId));
             }
         }
     }

@@ -5,7 +5,7 @@ namespace AccessControl.Tests
     // Rows the tests put into the private MariaDB that db/start-mariadb.sh starts.
     public static class TestDb
     {
-        public const string ConnectionString = "server=127.0.0.1;port=3307;uid=acv2;pwd=acv2pass;database=accesscontrol;SslMode=Disabled";
+        public const string ConnectionString = "server=127.0.0.1;port=3307;uid=acv2;pwd=acv2pass;database=accesscontrol;SslMode=Disabled;AutoEnlist=false";
 
         public static void Exec(string sql)
         {
