@@ -265,6 +265,7 @@ namespace AccessControl_V2_Service
 
                     if (!objPf.IsSessionAvailable(objPf.ScheduleMembers[0].MemberId, ref htSessionInfo, ref error))
                     {
+                        tran.Rollback();
                         return error;
                     }
                     objPf.ScheduleMembers[0].MemberProductInfoId = (int)htSessionInfo["MemberProductinfoId"];
