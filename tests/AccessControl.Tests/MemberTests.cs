@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Transactions;
 using AccessControl_V2_Service.Entities;
 using Xunit;
 
@@ -10,11 +9,8 @@ namespace AccessControl.Tests
     [Collection("service host")]
     public class MemberTests
     {
-        // Under Mono, making a channel leaves an ambient transaction on the thread, in which MySql.Data would enlist (and never
-        // commit) TestDb's statements: drop it before each test and after each channel.
-        public MemberTests() { Transaction.Current = null; }
 
-        private static Machine NewMachine() { var machine = new Machine(); Transaction.Current = null; return machine; }
+        private static Machine NewMachine() => new Machine();
 
         // A tenant with one machine and none of the member rows of earlier runs; returns the machine id.
         private static int Club(int tenantId, string key)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Transactions;
 using AccessControl_V2_Service.Entities;
 using Xunit;
 
@@ -12,11 +11,7 @@ namespace AccessControl.Tests
     {
         private static readonly DateTime Start = new DateTime(2030, 1, 10, 10, 0, 0), End = new DateTime(2030, 1, 10, 11, 0, 0);
 
-        // Mono's client channel factory leaves a System.Transactions scope open on the thread that opens it, which would enlist
-        // (and never commit) the TestDb statements made after it on that thread; so it is dropped.
-        public ScheduleTests() { Transaction.Current = null; }
-
-        private static Machine NewMachine() { var machine = new Machine(); Transaction.Current = null; return machine; }
+        private static Machine NewMachine() => new Machine();
 
         private static void Clear(int tenantId)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Transactions;
 using AccessControl_V2_Service.Entities;
 using Xunit;
 
@@ -12,11 +11,7 @@ namespace AccessControl.Tests
     {
         static readonly DateTime Day = new DateTime(2024, 3, 5);
 
-        // Under Mono, CreateChannel leaves an ambient serializable transaction on the thread, and MySql.Data would
-        // enlist TestDb's connections in it (never committed, holding locks the host then waits on): drop it.
-        public StaffTests() { Transaction.Current = null; }
-
-        static Machine Connect() { var machine = new Machine(); Transaction.Current = null; return machine; }
+        static Machine Connect() => new Machine();
 
         static Ac_UserShiftTimeStamp Punch(int tenantId, int machineId, string inOut, int hour) => new Ac_UserShiftTimeStamp
         {
