@@ -18,6 +18,7 @@ namespace AccessControl_V2_Service
         public static void Main(string[] args)
         {
             ServiceHost host = new ServiceHost(typeof(Ac_AccessControlService));
+            host.Description.Behaviors.Add(new RemoteEndpointBehavior());
             host.Open();
             string pageUrl = ConfigurationManager.AppSettings["GetRequestUrl"];
             HttpListener listener = new HttpListener();

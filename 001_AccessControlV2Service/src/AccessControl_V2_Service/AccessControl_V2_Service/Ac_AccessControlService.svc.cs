@@ -480,7 +480,7 @@ namespace AccessControl_V2_Service
                         }
                     }
 
-                    if (!(SMSresult.Trim() == "") && !(Followupresult.Trim() == "") && !(Emailresult.Trim() == ""))
+                    if (SMSresult.Trim() == "" && Followupresult.Trim() == "" && Emailresult.Trim() == "")
                     {
                         if (s.ToString() == "")
                         {

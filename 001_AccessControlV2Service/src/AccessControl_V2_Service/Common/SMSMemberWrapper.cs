@@ -91,7 +91,7 @@ namespace AccessControl_V2_Service
                 string ParameterOrder = "";
                 pms[0] = new MySql.Data.MySqlClient.MySqlParameter("@tenantid", _tenantid);
                 
-                smsdetails = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(AldeRix.VelneVik.DataProvider.GetConnection().ToString(), "proc_SMSProvider_Settings_getallfortenant", pms).Tables[0];
+                smsdetails = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteDataset(AldeRix.VelneVik.DataProvider.GetConnectionString(), "proc_SMSProvider_Settings_getallfortenant", pms).Tables[0];
 
                 if (smsdetails.Rows.Count > 0)
                 {
@@ -117,7 +117,7 @@ namespace AccessControl_V2_Service
 
                 if (_Memberdata.Rows.Count > 0)
                 {
-                    string strURLAssembly = AppDomain.CurrentDomain.RelativeSearchPath.ToString() + "\\GripSMS.dll";
+                    string strURLAssembly = System.IO.Path.Combine(AppDomain.CurrentDomain.RelativeSearchPath ?? AppDomain.CurrentDomain.BaseDirectory, "GripSMS.dll");
 
                     Assembly objAssembly = Assembly.LoadFrom(strURLAssembly);
 
