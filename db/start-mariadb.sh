@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts a private MariaDB on 127.0.0.1 (if not up), creates the database and its user, and loads db/schema.sql (then db/schema.*.sql).
+# Starts a private MariaDB on 127.0.0.1 (if not up), creates the database and its user, and loads db/schema.sql.
 # Settings (App.config files) point at: server=127.0.0.1;port=3307;uid=acv2;pwd=acv2pass;database=accesscontrol
 set -e
 HERE="$(cd "$(dirname "$0")" && pwd)"
@@ -25,7 +25,5 @@ CREATE USER IF NOT EXISTS 'acv2'@'127.0.0.1' IDENTIFIED BY 'acv2pass';
 CREATE USER IF NOT EXISTS 'acv2'@'localhost' IDENTIFIED BY 'acv2pass';
 GRANT ALL ON accesscontrol.* TO 'acv2'@'127.0.0.1';
 GRANT ALL ON accesscontrol.* TO 'acv2'@'localhost';"
-for f in "$HERE"/schema.sql "$HERE"/schema.*.sql; do
-  [ -f "$f" ] && "${ROOT[@]}" accesscontrol < "$f"
-done
+"${ROOT[@]}" accesscontrol < "$HERE/schema.sql"
 echo "MariaDB up on 127.0.0.1:$PORT (database accesscontrol)"
