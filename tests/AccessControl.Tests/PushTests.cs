@@ -48,7 +48,8 @@ namespace AccessControl.Tests
         {
             TestDb.AddMachine(9604, "PUSH-D");
             TestDb.Exec(@"DELETE FROM Ac_Users WHERE TenantId = 9604;
-                INSERT INTO Ac_Users (UserId, TenantId, UserName, EventId) SELECT 77, 9604, 'Ravi', IFNULL(MAX(EventId), 0) + 1 FROM Ac_Users;");
+                INSERT INTO Ac_Users (UserId, TenantId, UserName, EventId) SELECT 77, 9604, 'Ravi', IFNULL(MAX(EventId), 0) + 1 FROM Ac_Users;
+                UPDATE Ac_AuthMachineTenantConfig SET UsersPushedEventId = (SELECT MAX(EventId) FROM Ac_Users) WHERE TenantId <> 9604;");
             using (var machine = Connect(9604, "PUSH-D"))
             {
                 GetPage("SendAcUsers=1");
