@@ -84,8 +84,11 @@ namespace Microsoft.ApplicationBlocks.Data
             return clone;
         }
 
+        // No values: the procedure runs without parameters.
         private static MySqlParameter[] AssignParameterValues(MySqlConnection connection, string spName, object[] parameterValues)
         {
+            if (parameterValues == null || parameterValues.Length == 0)
+                return null;
             MySqlParameter[] commandParameters = GetSpParameterSet(connection, spName);
             if (commandParameters.Length != parameterValues.Length)
                 throw new ArgumentException("Parameter count does not match Parameter Value count.");
@@ -100,9 +103,22 @@ namespace Microsoft.ApplicationBlocks.Data
             return commandParameters;
         }
 
-        private static bool HasValues(object[] parameterValues)
+        // Runs a command on the connection (opened here when closed, and closed again) or the transaction.
+        private static T Execute<T>(MySqlConnection connection, MySqlTransaction transaction, CommandType commandType, string commandText, MySqlParameter[] commandParameters, Func<MySqlCommand, T> execute)
         {
-            return parameterValues != null && parameterValues.Length > 0;
+            using (MySqlCommand cmd = new MySqlCommand())
+            {
+                bool mustCloseConnection = PrepareCommand(cmd, connection, transaction, commandType, commandText, commandParameters);
+                try
+                {
+                    return execute(cmd);
+                }
+                finally
+                {
+                    cmd.Parameters.Clear();
+                    if (mustCloseConnection) connection.Close();
+                }
+            }
         }
 
         #endregion
@@ -128,8 +144,6 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static int ExecuteNonQuery(MySqlConnection connection, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteNonQuery(connection, CommandType.StoredProcedure, spName);
             return ExecuteNonQuery(connection, CommandType.StoredProcedure, spName, AssignParameterValues(connection, spName, parameterValues));
         }
 
@@ -140,26 +154,12 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static int ExecuteNonQuery(MySqlTransaction transaction, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteNonQuery(transaction, CommandType.StoredProcedure, spName);
             return ExecuteNonQuery(transaction, CommandType.StoredProcedure, spName, AssignParameterValues(transaction.Connection, spName, parameterValues));
         }
 
         private static int ExecuteNonQuery(MySqlConnection connection, MySqlTransaction transaction, CommandType commandType, string commandText, MySqlParameter[] commandParameters)
         {
-            using (MySqlCommand cmd = new MySqlCommand())
-            {
-                bool mustCloseConnection = PrepareCommand(cmd, connection, transaction, commandType, commandText, commandParameters);
-                try
-                {
-                    return cmd.ExecuteNonQuery();
-                }
-                finally
-                {
-                    cmd.Parameters.Clear();
-                    if (mustCloseConnection) connection.Close();
-                }
-            }
+            return Execute(connection, transaction, commandType, commandText, commandParameters, cmd => cmd.ExecuteNonQuery());
         }
 
         #endregion
@@ -185,8 +185,6 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static DataSet ExecuteDataset(MySqlConnection connection, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteDataset(connection, CommandType.StoredProcedure, spName);
             return ExecuteDataset(connection, CommandType.StoredProcedure, spName, AssignParameterValues(connection, spName, parameterValues));
         }
 
@@ -197,31 +195,20 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static DataSet ExecuteDataset(MySqlTransaction transaction, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteDataset(transaction, CommandType.StoredProcedure, spName);
             return ExecuteDataset(transaction, CommandType.StoredProcedure, spName, AssignParameterValues(transaction.Connection, spName, parameterValues));
         }
 
         private static DataSet ExecuteDataset(MySqlConnection connection, MySqlTransaction transaction, CommandType commandType, string commandText, MySqlParameter[] commandParameters)
         {
-            using (MySqlCommand cmd = new MySqlCommand())
+            return Execute(connection, transaction, commandType, commandText, commandParameters, cmd =>
             {
-                bool mustCloseConnection = PrepareCommand(cmd, connection, transaction, commandType, commandText, commandParameters);
-                try
+                using (MySqlDataAdapter da = new MySqlDataAdapter(cmd))
                 {
-                    using (MySqlDataAdapter da = new MySqlDataAdapter(cmd))
-                    {
-                        DataSet ds = new DataSet();
-                        da.Fill(ds);
-                        return ds;
-                    }
+                    DataSet ds = new DataSet();
+                    da.Fill(ds);
+                    return ds;
                 }
-                finally
-                {
-                    cmd.Parameters.Clear();
-                    if (mustCloseConnection) connection.Close();
-                }
-            }
+            });
         }
 
         #endregion
@@ -245,8 +232,6 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static MySqlDataReader ExecuteReader(MySqlConnection connection, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteReader(connection, CommandType.StoredProcedure, spName);
             return ExecuteReader(connection, CommandType.StoredProcedure, spName, AssignParameterValues(connection, spName, parameterValues));
         }
 
@@ -257,8 +242,6 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static MySqlDataReader ExecuteReader(MySqlTransaction transaction, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteReader(transaction, CommandType.StoredProcedure, spName);
             return ExecuteReader(transaction, CommandType.StoredProcedure, spName, AssignParameterValues(transaction.Connection, spName, parameterValues));
         }
 
@@ -302,8 +285,6 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static object ExecuteScalar(MySqlConnection connection, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteScalar(connection, CommandType.StoredProcedure, spName);
             return ExecuteScalar(connection, CommandType.StoredProcedure, spName, AssignParameterValues(connection, spName, parameterValues));
         }
 
@@ -314,26 +295,12 @@ namespace Microsoft.ApplicationBlocks.Data
 
         public static object ExecuteScalar(MySqlTransaction transaction, string spName, params object[] parameterValues)
         {
-            if (!HasValues(parameterValues))
-                return ExecuteScalar(transaction, CommandType.StoredProcedure, spName);
             return ExecuteScalar(transaction, CommandType.StoredProcedure, spName, AssignParameterValues(transaction.Connection, spName, parameterValues));
         }
 
         private static object ExecuteScalar(MySqlConnection connection, MySqlTransaction transaction, CommandType commandType, string commandText, MySqlParameter[] commandParameters)
         {
-            using (MySqlCommand cmd = new MySqlCommand())
-            {
-                bool mustCloseConnection = PrepareCommand(cmd, connection, transaction, commandType, commandText, commandParameters);
-                try
-                {
-                    return cmd.ExecuteScalar();
-                }
-                finally
-                {
-                    cmd.Parameters.Clear();
-                    if (mustCloseConnection) connection.Close();
-                }
-            }
+            return Execute(connection, transaction, commandType, commandText, commandParameters, cmd => cmd.ExecuteScalar());
         }
 
         #endregion
