@@ -76,6 +76,7 @@ namespace AccessControl_V2_Service
                 if (objPf.tran != null && objPf.tran.Connection != null)
                 {
                     objPf.tran.Dispose();
+                    objPf.tran.Connection.Close();
                 }
             }
             return objAppointmentSuccessMessageList;
@@ -109,18 +110,26 @@ namespace AccessControl_V2_Service
                 });
                 tran.Commit();
             }
-            catch (Exception)
+            catch (Exception exc)
             {
                 if (objPf.tran != null && objPf.tran.Connection != null)
                 {
                     objPf.tran.Dispose();
                 }
+                objAppointmentSuccessMessageList.Add(new AppmtSuccessMsgList
+                {
+                    ClientXref_ScheduleId = scheduleid,
+                    ScheduleXref_MemberAutoId = 0,
+                    ScheduleXref_UserAutoId = 0,
+                    StatusMessage = exc.Message.ToString()
+                });
             }
             finally
             {
                 if (objPf.tran != null && objPf.tran.Connection != null)
                 {
                     objPf.tran.Dispose();
+                    objPf.tran.Connection.Close();
                 }
             }
             return objAppointmentSuccessMessageList;
@@ -155,7 +164,7 @@ namespace AccessControl_V2_Service
                 objPf.RoomId = objSchedule.RoomId;
                 objPf.RoomName = objSchedule.RoomName;
                 objPf.isapirequest = true;
-                if (Convert.ToString(objPf.RoomName).ToLower() == "select")
+                if (Convert.ToString((object)objPf.RoomName).ToLower() == "select")
                 {
                     objPf.RoomId = null;
                     objPf.RoomName = null;
@@ -286,7 +295,7 @@ namespace AccessControl_V2_Service
                         object[] transobj = new object[2] { tran, System.Convert.ToInt32(objMembers.TenantId) };
                         long lngXRef_ScheduleId = System.Convert.ToInt64(result);
                         byte oldAppointmentStatus = System.Convert.ToByte((ScheduleStatus)1);
-                        byte newAppointmentStatus = System.Convert.ToByte((ScheduleStatus)2);
+                        byte newAppointmentStatus = System.Convert.ToByte(objMembers.StatusId);
                         int memberId = Convert.ToInt32(objMembers.MemberId);
                         Int32 returnValue = Convert.ToInt32(objMembers.TenantId);
                         string strMesg = string.Empty;
@@ -322,6 +331,7 @@ namespace AccessControl_V2_Service
                             objPfClass.Schedule_MemberAppointmentStatus_Update(memberId, lngXRef_ScheduleId, oldAppointmentStatus, newAppointmentStatus, vguid_, false, ref strMesg, new object[] { });
                             if (!string.IsNullOrEmpty(strMesg))
                             {
+                                tran.Rollback();
                                 return strMesg;
                             }
 
@@ -350,6 +360,11 @@ namespace AccessControl_V2_Service
                     tran.Rollback();
                 }
                 return "Error in saving data : " + ex.Message;
+            }
+            finally
+            {
+                if (tran != null)
+                    tran.Connection.Close();
             }
         }
        

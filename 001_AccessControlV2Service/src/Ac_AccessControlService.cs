@@ -108,7 +108,7 @@ namespace AccessControl_V2_Service
                         dr["CancellationReason"] = oSchedule.CancellationReason;
                         dr["Roomid"] = oSchedule.RoomId;
                         dr["RoomName"] = oSchedule.RoomName;
-                        if (oSchedule.RoomName.ToString().ToLower() == "select")
+                        if (Convert.ToString((object)oSchedule.RoomName).ToLower() == "select")
                         {
                             dr["Roomid"] = DBNull.Value;
                             dr["RoomName"] = DBNull.Value;
@@ -322,6 +322,11 @@ namespace AccessControl_V2_Service
                 }
                 throw ex;
             }
+            finally
+            {
+                if (Transaction != null)
+                    Transaction.Connection.Close();
+            }
             return statusMsg;
         }
 
@@ -397,6 +402,11 @@ namespace AccessControl_V2_Service
                 }
                 throw ex;
             }
+            finally
+            {
+                if (Transaction != null)
+                    Transaction.Connection.Close();
+            }
             return retValue;
         }
 
@@ -459,6 +469,11 @@ namespace AccessControl_V2_Service
                     Transaction.Rollback();
                 }
                 throw ex;
+            }
+            finally
+            {
+                if (Transaction != null)
+                    Transaction.Connection.Close();
             }
             return retValue;
         }

@@ -378,50 +378,63 @@ namespace AccessControl_V2_Service
 
                 return ex.ToString();
             }
+            finally
+            {
+                if (tran != null)
+                    tran.Connection.Close();
+            }
         }
 
         #region SendData to Clients
 
         public void SendDatatoAllRelatedMachines(Ac_AuthMachineTenantConfig ClientMachine, bool SendToEventRaisor)
         {
-            MySqlDataReader dataReader = AccessControlSQL.Ac_AuthMachineTenantConfig_GetRelatedMachines(new MySqlParameter[3]{
+            using (MySqlDataReader dataReader = AccessControlSQL.Ac_AuthMachineTenantConfig_GetRelatedMachines(new MySqlParameter[3]{
                         new MySqlParameter("@TenantId", ClientMachine.TenantId),
                         new MySqlParameter("@MachineId", ClientMachine.MachineId),
-                        new MySqlParameter("@MachineId", SendToEventRaisor)
-                    });
-            if (dataReader != null && dataReader.HasRows)
+                        new MySqlParameter("@SendToEventRaisor", SendToEventRaisor)
+                    }))
             {
-                while (dataReader.Read())
+                if (dataReader != null && dataReader.HasRows)
                 {
-                    List<Ac_AuthMachineTenantConfig> MachineConfigsFromServer = Ac_AuthMachineTenantConfig_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), string.Empty);
-                    if (MachineConfigsFromServer.Count > 0)
+                    while (dataReader.Read())
                     {
-                        Send_MachineConfigFromServer(MachineConfigsFromServer.ToArray());
+                        List<Ac_AuthMachineTenantConfig> MachineConfigsFromServer = Ac_AuthMachineTenantConfig_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), string.Empty);
+                        if (MachineConfigsFromServer.Count > 0)
+                        {
+                            Send_MachineConfigFromServer(MachineConfigsFromServer.ToArray());
+                        }
                     }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
         }
 
         public void SendDatatoAllRelatedMachines_ByUser()
         {
-            MySqlDataReader dataReader = AccessControlSQL.Ac_AuthMachineTenantConfig_UsersRelatedMachines();
-            if (dataReader != null && dataReader.HasRows)
+            using (MySqlDataReader dataReader = AccessControlSQL.Ac_AuthMachineTenantConfig_UsersRelatedMachines())
             {
-                while (dataReader.Read())
+                if (dataReader != null && dataReader.HasRows)
                 {
-                    List<Ac_AuthMachineTenantConfig> MachineConfigsFromServer = Ac_AuthMachineTenantConfig_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), string.Empty);
-                    if (MachineConfigsFromServer.Count > 0)
+                    while (dataReader.Read())
                     {
-                        Send_MachineConfigFromServer(MachineConfigsFromServer.ToArray());
+                        List<Ac_AuthMachineTenantConfig> MachineConfigsFromServer = Ac_AuthMachineTenantConfig_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), string.Empty);
+                        if (MachineConfigsFromServer.Count > 0)
+                        {
+                            Send_MachineConfigFromServer(MachineConfigsFromServer.ToArray());
+                        }
+                        else
+                        {
+                            continue;
+                        }
+                        List<AC_Users> UsersListFromServer = Ac_Users_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), MachineConfigsFromServer[0].MachineKey, string.Empty);
+                        if (UsersListFromServer.Count > 0)
+                        {
+                            Send_AC_UsersFromServer(MachineConfigsFromServer.ToArray(), UsersListFromServer);
+                        }
                     }
-                    List<AC_Users> UsersListFromServer = Ac_Users_ReadFromServer(Convert.ToInt32(dataReader["Tenantid"]), Convert.ToInt32(dataReader["MachineId"]), MachineConfigsFromServer[0].MachineKey, string.Empty);
-                    if (UsersListFromServer.Count > 0)
-                    {
-                        Send_AC_UsersFromServer(MachineConfigsFromServer.ToArray(), UsersListFromServer);
-                    }
+                    dataReader.Close();
                 }
-                dataReader.Close();
             }
         }
 

@@ -130,7 +130,7 @@ namespace AccessControl_V2_Service
         #endregion
 
         #region Push
-        [OperationContract]
+        // Not an operation: it returns the machine key, and only the service and the GetRequest page call it.
         List<Ac_AuthMachineTenantConfig> Ac_AuthMachineTenantConfig_ReadFromServer(int TenantId, int MachineId, string MachineKey);
         [OperationContract]
         void SendDatatoAllRelatedMachines(Ac_AuthMachineTenantConfig ClientMachine, bool SendToEventRaisor);

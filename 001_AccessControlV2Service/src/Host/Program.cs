@@ -48,7 +48,8 @@ namespace AccessControl_V2_Service
             }
             catch (Exception ex)
             {
-                Reply(context, 500, ex.ToString());
+                try { Reply(context, 500, ex.ToString()); }
+                catch (Exception) { context.Response.Abort(); }
             }
         }
 

@@ -159,6 +159,7 @@ namespace AccessControl_V2_Service
                 machine_Info_Arr[0] = machine_Info;
                 argsToPush.MachineConfig = machine_Info_Arr;
                 PushEvent += myEventHandler;
+                BroadcastMessage(argsToPush, machine_Info_Arr);
             }
             return machine_Info;
         }

@@ -173,6 +173,11 @@ namespace AccessControl_V2_Service
                     oTran.Rollback();
                 throw ex;
             }
+            finally
+            {
+                if (oTran != null)
+                    oTran.Connection.Close();
+            }
             return iResult;
         }
         public int Ac_AccessVerification_WritetoServer(Int32 TenantId, Int32 MachineId, String MachineKey, List<Ac_AccessVerification> oList)
@@ -222,6 +227,11 @@ namespace AccessControl_V2_Service
                 if (oTran != null)
                     oTran.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                if (oTran != null)
+                    oTran.Connection.Close();
             }
             return iResult;
         }
@@ -276,6 +286,11 @@ namespace AccessControl_V2_Service
                 if (oTran != null)
                     oTran.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                if (oTran != null)
+                    oTran.Connection.Close();
             }
             return iResult;
         }
@@ -375,6 +390,11 @@ namespace AccessControl_V2_Service
                     oTran.Rollback();
                 throw ex;
             }
+            finally
+            {
+                if (oTran != null)
+                    oTran.Connection.Close();
+            }
             return iResult;
         }
         public int Ac_UserTimeStamp_WritetoServer(Int32 TenantId, Int32 MachineId, String MachineKey, List<Ac_UserTimeStamp> oData)
@@ -469,6 +489,11 @@ namespace AccessControl_V2_Service
                     oTran.Rollback();
                 throw ex;
             }
+            finally
+            {
+                if (oTran != null)
+                    oTran.Connection.Close();
+            }
             return iResult;
         }
         public int Ac_UserShift_WritetoServer(Int32 TenantId, Int32 MachineId, String MachineKey, List<Ac_UserShift> oData)
@@ -515,6 +540,11 @@ namespace AccessControl_V2_Service
                 if (oTran != null)
                     oTran.Rollback();
                 throw ex;
+            }
+            finally
+            {
+                if (oTran != null)
+                    oTran.Connection.Close();
             }
             return iResult;
         }

@@ -474,7 +474,8 @@ namespace AccessControl_V2_Service
                         if (dsSMSMemberAccessDenChk.Tables[2].Rows.Count > 0)
                         {
                             smtlThread.TenantId = instantIntimationSentItem.TenantID;
-                            smtlThread.UserId = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["UserId"].ToString();
+                            if (dsSMSMemberAccessDenChk.Tables[1].Rows.Count > 0)
+                                smtlThread.UserId = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["UserId"].ToString();
                             smtlThread.dtEmail = dsSMSMemberAccessDenChk.Tables[2];
                             Emailresult = smtlThread.Send_Mail();
                         }

@@ -149,10 +149,16 @@ namespace AccessControl_V2_Service
                 }
 
             }
-            catch (Exception)
+            catch (Exception Ex)
             {
                 if (objDBTransaction != null)
                     objDBTransaction.Rollback();
+                throw Ex;
+            }
+            finally
+            {
+                if (objDBTransaction != null)
+                    objDBTransaction.Connection.Close();
             }
             return retval;
         }
@@ -168,6 +174,7 @@ namespace AccessControl_V2_Service
                     for (int emp = 0; emp < dt.Rows.Count; emp++)
                     {
                         MySqlParameter[] _dbParam = new MySqlParameter[5];
+                        MySqlDataReader _dr = null;
 
                         try
                         {
@@ -176,7 +183,7 @@ namespace AccessControl_V2_Service
                             _dbParam[2] = new MySqlParameter("@ShiftId", dt.Rows[emp]["ShiftId"]);
                             _dbParam[3] = new MySqlParameter("@SubShiftId", dt.Rows[emp]["SubShiftId"]);
                             _dbParam[4] = new MySqlParameter("@CenterId", dt.Rows[emp]["CenterID"]);
-                            MySqlDataReader _dr = AccessControlSQL.Ac_StaffAttendanceFirstInLastOut_Get(_dbParam);
+                            _dr = AccessControlSQL.Ac_StaffAttendanceFirstInLastOut_Get(_dbParam);
                             if (_dr.HasRows)
                             {
                                 string _LateReason = "";
@@ -250,6 +257,13 @@ namespace AccessControl_V2_Service
                         catch (Exception)
                         {
                         }
+                        finally
+                        {
+                            if (_dr != null)
+                                _dr.Close();
+                            if (objDBTransaction != null)
+                                objDBTransaction.Connection.Close();
+                        }
                     }
 
                 }
@@ -313,6 +327,11 @@ namespace AccessControl_V2_Service
                     objDBTransaction.Rollback();
                 throw Ex;
             }
+            finally
+            {
+                if (objDBTransaction != null)
+                    objDBTransaction.Connection.Close();
+            }
             return retval;
         }
         #endregion
@@ -363,6 +382,11 @@ namespace AccessControl_V2_Service
                     objDBTransaction.Rollback();
                 throw Ex;
             }
+            finally
+            {
+                if (objDBTransaction != null)
+                    objDBTransaction.Connection.Close();
+            }
             return retval;
         }
         #endregion
@@ -401,6 +425,11 @@ namespace AccessControl_V2_Service
                     objDBTransaction.Rollback();
                 throw Ex;
             }
+            finally
+            {
+                if (objDBTransaction != null)
+                    objDBTransaction.Connection.Close();
+            }
             return retval;
         }
         #endregion
@@ -433,6 +462,11 @@ namespace AccessControl_V2_Service
                 if (objDBTransaction != null)
                     objDBTransaction.Rollback();
                 throw Ex;
+            }
+            finally
+            {
+                if (objDBTransaction != null)
+                    objDBTransaction.Connection.Close();
             }
             return retval;
         }

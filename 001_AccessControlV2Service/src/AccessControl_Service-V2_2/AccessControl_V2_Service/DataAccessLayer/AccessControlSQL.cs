@@ -82,10 +82,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader AC_AccessVerificationCustomer_GetAll_Sync(params MySqlParameter[] param)
         {
            
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_AC_V2_ACCESSVERIFICATIONCUSTOMER_GETALL_SYNC;
@@ -96,10 +96,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -108,10 +109,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader AC_AccessVerificationCustomer_GetAll_Sync_Batchwise(params MySqlParameter[] param)
         {
 
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -122,10 +123,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -139,10 +141,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader Ac_MemberEnrollment_GetAll_Sync(params MySqlParameter[] param)
         {
 
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_AC_V2_MEMBERENROLLMENT_GETALL_SYNC;
@@ -153,10 +155,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -164,10 +167,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader Ac_MemberEnrollment_GetAll_Sync_Batchwise(MySqlParameter[] param)
         {
 
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_AC_V2_CENTRALIZED_BATCHWISE_MEMBERENROLLMENT_GETALL_SYNC;
@@ -178,10 +181,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -189,10 +193,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader Ac_MemberAccessData_Sync(MySqlParameter[] param)
         {
 
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_PROC_DATA_GETLIVEMEMBER_FORACCONTROL;
@@ -203,10 +207,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -214,10 +219,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader Ac_FaceTemplate_GetAll_Sync(MySqlParameter[] param)
         {
 
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_AC_V2_FaceTemplate_GETALL_SYNC;
@@ -228,10 +233,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -239,10 +245,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
         public static MySqlDataReader Ac_FaceImage_GetAll_Sync(MySqlParameter[] param)
         {
 
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_AC_V2_FaceImage_GETALL_SYNC;
@@ -253,10 +259,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -386,10 +393,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
 
         public static MySqlDataReader LatestAccessVerificationCustomer_GetCount_Sync(MySqlParameter[] param)
         {
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_Ac_V2_CENTRALIZED_LATESTACCESSVERIFICATIONCUSTOMER_GETCOUNT;
@@ -400,10 +407,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -411,10 +419,10 @@ namespace AccessControl_V2_Service.DataAccessLayer
 
         public static MySqlDataReader LatestMemberEnrollment_GetCount_Sync(MySqlParameter[] param)
         {
+            MySqlConnection con = DataProvider.GetConnection();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
-                MySqlConnection con = DataProvider.GetConnection();
                 con.Open();
                 cmd.Connection = con;
                 cmd.CommandText = S_Ac_V2_CENTRALIZED_LATESTMEMBERENROLLMENT_GETCOUNT;
@@ -425,10 +433,11 @@ namespace AccessControl_V2_Service.DataAccessLayer
                     if (parameter.Value == null) parameter.Value = DBNull.Value;
                     cmd.Parameters.AddWithValue("p_" + parameter.ParameterName.Replace("@", ""), parameter.Value);
                 }
-                return cmd.ExecuteReader();
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                con.Close();
                 throw ex;
             }
         }
@@ -589,7 +598,7 @@ namespace AccessControl_V2_Service.DataAccessLayer
                 DataRow newdr = dtSchedule.NewRow();
                 dtSchedule.Rows.Add(newdr);
             }
-            var param = new MySqlParameter[] { new MySqlParameter("@Type Parameter needs to be added", JsonConvert.SerializeObject(dtSchedule)) };
+            var param = new MySqlParameter[] { new MySqlParameter("@Ac_V2_Schedule_TVP", JsonConvert.SerializeObject(dtSchedule)) };
 
 
             return Convert.ToInt32(SqlHelper.ExecuteScalar(tran, S_AC_V2_SCHEDULE_MERGE, param));
@@ -617,7 +626,7 @@ namespace AccessControl_V2_Service.DataAccessLayer
                 dtScheduleXref_Members.Rows.Add(newdr);
             }
 
-            var param = new MySqlParameter[] { new MySqlParameter("@Type Parameter needs to be added", JsonConvert.SerializeObject(dtScheduleXref_Members)) };
+            var param = new MySqlParameter[] { new MySqlParameter("@Ac_V2_SchedulexrefMember_TVP", JsonConvert.SerializeObject(dtScheduleXref_Members)) };
                 
 
 

@@ -310,7 +310,7 @@ namespace AccessControl_V2_Service
                                 }
                                 catch (Exception ex)
                                 {
-
+                                    throw ex;
                                 }
 
                             }

@@ -217,6 +217,11 @@ namespace AccessControl_V2_Service
 
                 throw ex;
             }
+            finally
+            {
+                if (odbtrans != null)
+                    odbtrans.Connection.Close();
+            }
 
             return iRowsEffected;
         }
