@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.ServiceModel;
+using AccessControl_V2_Service;
 using AccessControl_V2_Service.Entities;
 using Xunit;
 
@@ -21,6 +24,19 @@ namespace AccessControl.Tests
             }
             using (var machine = new Machine())
                 Assert.Null(machine.Service.ConnectMachine(new Ac_AuthMachineTenantConfig { TenantId = 9101, MachineKey = "WRONG" }));
+
+            // The machine config (with its key) is not served to a caller that names the machine with a wrong key.
+            var binding = new NetTcpBinding(SecurityMode.None) { SendTimeout = System.TimeSpan.FromSeconds(5) };
+            var factory = new DuplexChannelFactory<IMachineConfigReader>(new InstanceContext(new MachineCallback()), binding, new EndpointAddress(ServiceHostFixture.Address));
+            try { Assert.ThrowsAny<System.Exception>(() => factory.CreateChannel().Ac_AuthMachineTenantConfig_ReadFromServer(9101, machineId, "WRONG")); }
+            finally { factory.Abort(); }
+        }
+
+        [ServiceContract(Name = "IAc_AccessControlService", CallbackContract = typeof(IAc_AccessControlService_CallBack))]
+        public interface IMachineConfigReader
+        {
+            [OperationContract]
+            List<Ac_AuthMachineTenantConfig> Ac_AuthMachineTenantConfig_ReadFromServer(int TenantId, int MachineId, string MachineKey);
         }
     }
 }

@@ -144,6 +144,10 @@ namespace AccessControl.Tests
                 Assert.Equal(0, s.Ac_MemberTimeStamp_WritetoServer(9230, machineId, "WRONG", new List<Ac_MemberTimeStamp> {
                     new Ac_MemberTimeStamp { TimeStampTenantid = 9230, MemberID = 1, TimeStamp = new DateTime(2030, 4, 1) } }));
                 Assert.Equal(0L, TestDb.Scalar("SELECT COUNT(*) FROM Ac_MemberTimeStamp WHERE TimeStampTenantid = 9230"));
+
+                // A member whose template cannot be read is an error, not a member left out of the batch.
+                TestDb.Exec("INSERT INTO Ac_MemberEnrollment (Tenantid, MemberId, MemberEnrollmentKey, Template, EventId) VALUES (9230, 3, 'K3', 'XY', 30)");
+                Assert.ThrowsAny<System.ServiceModel.FaultException>(() => s.Ac_MemberEnrollment_ReadFromServer_Batchwise(9230, machineId, "MEM-9230", "", 0));
             }
         }
     }

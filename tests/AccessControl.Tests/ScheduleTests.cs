@@ -37,7 +37,7 @@ namespace AccessControl.Tests
         private static List<AppmtSuccessMsgList> WriteAppointment(Machine machine, int tenantId, long xref, long scheduleId, byte memberStatus, string comments)
         {
             return machine.Service.Schedule_WritetoServer(tenantId, 0, "KEY-" + tenantId,
-                new List<Schedule> { new Schedule { ClientXref_ScheduleId = 11, XREF_ScheduleId = xref, ScheduleId = scheduleId, HostUserId = 301, PurposeId = 4, PurposeName = "PT", StartDate = Start, EndDate = End, IsMember = true, TenantId = tenantId, TenantName = "Club", RoomName = "Studio", Comments = comments, CreatedBy = 1, UpdatedBy = 1 } },
+                new List<Schedule> { new Schedule { ClientXref_ScheduleId = 11, XREF_ScheduleId = xref, ScheduleId = scheduleId, HostUserId = 301, PurposeId = 4, PurposeName = "PT", StartDate = Start, EndDate = End, IsMember = true, TenantId = tenantId, TenantName = "Club", Comments = comments, CreatedBy = 1, UpdatedBy = 1 } },
                 new List<ScheduleXref_Users> { new ScheduleXref_Users { ClientXref_ScheduleId = 11, Xref_ScheduleId = xref, ScheduleId = scheduleId, UserId = 301, StartDate = Start, EndDate = End, StatusId = 1, PurposeId = 4, TenantId = tenantId } },
                 new List<ScheduleXref_Members> { new ScheduleXref_Members { ClientXref_ScheduleId = 11, Xref_ScheduleId = xref, ScheduleId = scheduleId, MemberId = tenantId, StartDate = Start, EndDate = End, StatusId = memberStatus, PurposeId = 4, TenantId = tenantId } });
         }
@@ -110,16 +110,16 @@ namespace AccessControl.Tests
             using (var machine = NewMachine())
             {
                 machine.Service.ConnectMachine(new Ac_AuthMachineTenantConfig { TenantId = 9420, MachineKey = "KEY-9420" });
-                Assert.Equal("success", WriteAppointment(machine, 9420, 0, -1, 2, "new").Single().StatusMessage);
+                Assert.Equal("success", WriteAppointment(machine, 9420, 0, -1, 3, "new").Single().StatusMessage);
                 Schedule created = machine.Service.Schedule_ReadFromServer(9420, 0, "KEY-9420").Single();
                 Assert.Equal((301, Start, End, "new"), (created.HostUserId.Value, created.StartDate.Value, created.EndDate.Value, created.Comments));
                 Assert.Equal(created.XREF_ScheduleId, machine.Service.ScheduleXref_Users_ReadFromServer(9420, 0, "KEY-9420").Single(u => u.UserId == 301).Xref_ScheduleId);
                 ScheduleXref_Members member = machine.Service.ScheduleXref_Members_ReadFromServer(9420, 0, "KEY-9420").Single();
-                Assert.Equal((created.XREF_ScheduleId, (byte)2, 9420, (short)3), (member.Xref_ScheduleId, member.StatusId, member.MemberProductInfoId, member.TotalBooked));
+                Assert.Equal((created.XREF_ScheduleId, (byte)3, 9420, (short)3), (member.Xref_ScheduleId, member.StatusId, member.MemberProductInfoId, member.TotalBooked));
 
-                Assert.Equal("success", WriteAppointment(machine, 9420, created.XREF_ScheduleId, created.ScheduleId.Value, 3, "moved").Single().StatusMessage);
+                Assert.Equal("success", WriteAppointment(machine, 9420, created.XREF_ScheduleId, created.ScheduleId.Value, 2, "moved").Single().StatusMessage);
                 Assert.Equal("moved", machine.Service.Schedule_ReadFromServer(9420, 0, "KEY-9420").Single().Comments);
-                Assert.Equal(3, machine.Service.ScheduleXref_Members_ReadFromServer(9420, 0, "KEY-9420").Single().StatusId);
+                Assert.Equal(2, machine.Service.ScheduleXref_Members_ReadFromServer(9420, 0, "KEY-9420").Single().StatusId);
             }
         }
 
@@ -151,12 +151,14 @@ namespace AccessControl.Tests
             Clear(9430);
             using (var machine = NewMachine())
                 Assert.Equal("", machine.Service.Schedule_Offline_WritetoServer(9430, 0, "KEY-9430",
-                    new List<Schedule> { new Schedule { ClientXref_ScheduleId = 21, ScheduleId = -1, HostUserId = 301, PurposeId = 4, CompanyId = 1, ParentId = 0, CreatedBy = 1, UpdatedBy = 1, StartDate = Start, EndDate = End, IsMember = true, RoomId = 0, RoomName = "select", MachineId = "M1" } },
+                    new List<Schedule> { new Schedule { ClientXref_ScheduleId = 21, ScheduleId = -1, HostUserId = 301, PurposeId = 4, CompanyId = 1, ParentId = 0, CreatedBy = 1, UpdatedBy = 1, StartDate = Start, EndDate = End, IsMember = true, RoomId = 0, RoomName = "select", MachineId = "M1" },
+                        new Schedule { ClientXref_ScheduleId = 22, ScheduleId = -1, HostUserId = 301, PurposeId = 4, CompanyId = 1, ParentId = 0, CreatedBy = 1, UpdatedBy = 1, StartDate = Start, EndDate = End, IsMember = true, RoomId = 0, MachineId = "M1" } },
                     new List<ScheduleXref_Users> { new ScheduleXref_Users { ClientXref_ScheduleId = 21, ScheduleId = -1, UserId = 301, StatusId = 1, MachineId = "M1" } },
                     new List<ScheduleXref_Members> { new ScheduleXref_Members { ClientXref_ScheduleId = 21, ScheduleId = -1, MemberId = 9430, StatusId = 1, MachineId = "M1" } }));
             long xref = Convert.ToInt64(TestDb.Scalar("SELECT XREF_ScheduleId FROM Ac_Schedule WHERE TenantId = 9430 AND ClientXref_ScheduleId = 21 AND ScheduleId = XREF_ScheduleId AND StartDate = '2030-01-10 10:00'"));
             Assert.Equal(301L, TestDb.Scalar($"SELECT UserId FROM Ac_ScheduleXref_Users WHERE TenantId = 9430 AND Xref_ScheduleId = {xref} AND ScheduleId = {xref}"));
             Assert.Equal(9430, TestDb.Scalar($"SELECT MemberId FROM Ac_ScheduleXref_Members WHERE TenantId = 9430 AND Xref_ScheduleId = {xref} AND ScheduleId = {xref}"));
+            Assert.Equal(1L, TestDb.Scalar("SELECT COUNT(*) FROM Ac_Schedule WHERE TenantId = 9430 AND ClientXref_ScheduleId = 22"));
         }
 
         // J9: member and staff bookings uploaded for a schedule are stored, and a booking sent again is updated.

@@ -196,6 +196,31 @@ namespace AccessControl.Tests
             }
         }
 
+        // J5: without a follow-up setting the mail still goes; an SMS that cannot go (no SMS provider) is not reported as told.
+        [Theory]
+        [InlineData("follow-up")]
+        [InlineData("SMS provider")]
+        public void Denied_access_without_a_follow_up_setting_or_an_SMS_provider(string missing)
+        {
+            TestDb.AddMachine(9521, "KEY-9521");
+            TestDb.Exec($@"DELETE FROM Ac_MemberEnrollment WHERE Tenantid = 9521; DELETE FROM SMSProvider_Settings WHERE tenantid = 9521;
+                INSERT INTO Ac_MemberEnrollment (Tenantid, MemberId, MemberName, MobileNo, Email) VALUES (9521, 1, 'Asha Rao', '9800011111', 'asha@member.test');
+                REPLACE INTO Ac_AccessDeniedSetting VALUES (9521, 'Hi FIRSTNAME', 5, {(missing == "follow-up" ? "NULL" : "'Call'")}, 'Pending',
+                  'FIRSTNAME: DENIEDREASON', 'Hot', 'Open', 'Access denied 9521', '<p>FIRSTNAME: DENIEDREASON</p>', 24, 24, 24);");
+            if (missing != "SMS provider")
+                TestDb.Exec(@"INSERT INTO SMSProvider_Settings (tenantid, smsproviderid, providerIPAddress, senderid, ClassName)
+                  VALUES (9521, 1, 'http://127.0.0.1:9595/send', 'CLUB', 'HttpSMS');");
+            MailSettings(9521);
+            DateTime syncDate = TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Asia/Kolkata").AddHours(-1);
+            string ids;
+            using (var machine = Connect())
+                ids = machine.Service.IntimateAccessDeniedReasonToMember(new List<InstantIntimationSent> { new InstantIntimationSent { InstantIntimationSentId = 78,
+                    MemberID = "1", MemberName = "Asha Rao", TenantID = "9521", DeniedReason = "Membership expired", ProductType = "Gym", SyncDate = syncDate } });
+
+            Assert.Contains("asha@member.test", NextMail("Access denied 9521", 5));
+            Assert.Equal(missing == "SMS provider" ? "" : "78", ids);
+        }
+
         // J4: a palm match upload mails the list of matching members to the tenant (on a background thread).
         [Fact]
         public void A_palm_match_upload_mails_the_tenant()
