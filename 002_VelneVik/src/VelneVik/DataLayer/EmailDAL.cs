@@ -43,12 +43,12 @@ namespace VelneVik
         public static DataTable LogQueueSMS(params MySqlParameter[] param)
         {
             MySqlConnection LConnection = DataProvider.GetConnection();
-            return SqlHelper.ExecuteDataset(LConnection, s_S_proc_member_Queuemobileno_forsendingsms_subjobid_live_forotp, param).Tables[0];
+            return SqlHelper.ExecuteDataset(LConnection, s_S_proc_member_Queuemobileno_forsendingsms_subjobid_live, param).Tables[0];
         }
         public static int OTP_LogQueueSMS(params MySqlParameter[] param)
         {
             MySqlConnection LConnection = DataProvider.GetConnection();
-            return Convert.ToInt32(SqlHelper.ExecuteDataset(LConnection, s_proc_member_Queueemail_forsendingEmail_Single_live_otp, param).Tables[0].Rows[0][0]);
+            return Convert.ToInt32(SqlHelper.ExecuteDataset(LConnection, s_S_proc_member_Queuemobileno_forsendingsms_subjobid_live_forotp, param).Tables[0].Rows[0][0]);
         }
         public static DataTable Email_LogTable(params MySqlParameter[] param)
         {
