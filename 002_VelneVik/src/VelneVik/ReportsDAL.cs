@@ -350,7 +350,7 @@ namespace AldeRix.VelneVik
         }
         public static int StaffAttendanceReportUpdate(MySqlParameter[] param)
         {
-            return SqlHelper.ExecuteNonQuery(GetReadReplicaConnection_or_Connection(), S_PROC_STAFFATTENDANCEDATA_UPDATE, param);
+            return SqlHelper.ExecuteNonQuery(GetConnection(), S_PROC_STAFFATTENDANCEDATA_UPDATE, param);
         }
         public static DataSet Forms_NotInTenant(MySqlParameter[] param)
         {
@@ -451,7 +451,7 @@ namespace AldeRix.VelneVik
         }
         public static DataSet Save_EmailQueue(MySqlParameter[] param)
         {
-            return SqlHelper.ExecuteDataset(GetReadReplicaConnection_or_Connection(), S_EligibleMemberForCampaignRequest_Insert_EmailQueue, param);
+            return SqlHelper.ExecuteDataset(GetConnection(), S_EligibleMemberForCampaignRequest_Insert_EmailQueue, param);
         }
     }
 }
