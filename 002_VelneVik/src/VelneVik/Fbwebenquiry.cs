@@ -23,7 +23,7 @@ namespace AldeRix.VelneVik
 
         public static MySqlDataReader getformdetails(MySqlParameter[] Param)
         {
-            using (MySqlConnection conn = DataProvider.GetConnection())
+            MySqlConnection conn = DataProvider.GetConnection();
             {
                 return (SqlHelper.ExecuteReader(conn, S_Proc_getformdetailbyfanpageid, Param));
             }
