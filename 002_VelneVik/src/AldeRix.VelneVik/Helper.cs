@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Web;
 using MySql.Data.MySqlClient;
 using Microsoft.ApplicationBlocks.Data;
+using Newtonsoft.Json;
 
 namespace AldeRix.VelneVik
 {
@@ -27,7 +28,7 @@ namespace AldeRix.VelneVik
                     ObjLocMySqlCommand.Connection = ObjLocMySqlCommand.Transaction.Connection;
                     ObjLocMySqlCommand.CommandType = CommandType.StoredProcedure;
                     ObjLocMySqlCommand.CommandText = StrPriCommanyText;
-                    ObjLocPara = new MySqlParameter("@ObjPriTbl", ObjPriDt);
+                    ObjLocPara = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
 
                     ObjLocMySqlCommand.Parameters.Add(ObjLocPara);
                     ObjLocMySqlCommand.Parameters.AddRange(ObjPriArrParam);
