@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Microsoft.ApplicationBlocks.Data;
 using MySql.Data.MySqlClient;
+using Newtonsoft.Json;
 using AldeRix.FFBusinessEntity;
 
 namespace AldeRix.VelneVik
@@ -1496,7 +1497,7 @@ namespace AldeRix.VelneVik
                 using (MySqlCommand cmd = new MySqlCommand())
                 using (MySqlTransaction tran = DataProvider.GetTransaction())
                 {
-                    ObjPrmm = new MySqlParameter("@ObjPriTbl", ObjPriDt);
+                    ObjPrmm = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
                     cmd.Transaction = tran;
                     cmd.Connection = cmd.Transaction.Connection;
                     cmd.CommandType = CommandType.StoredProcedure;
@@ -1725,7 +1726,7 @@ namespace AldeRix.VelneVik
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = S_PROC_LOT_INFORMATION_ADJUST;
                     MySqlParameter Param = null;
-                    Param = new MySqlParameter("@Stock_LotAdjusementData", dtLOT);
+                    Param = new MySqlParameter("@Stock_LotAdjusementData", JsonConvert.SerializeObject(dtLOT));
                     cmd.Parameters.Add(Param);
                     MySqlDataAdapter sda = new MySqlDataAdapter();
                     sda.SelectCommand = cmd;
