@@ -1496,6 +1496,7 @@ namespace AldeRix.VelneVik
                 using (MySqlConnection conn = DataProvider.GetConnection())
                 using (MySqlCommand cmd = new MySqlCommand())
                 using (MySqlTransaction tran = DataProvider.GetTransaction())
+                using (tran.Connection)
                 {
                     ObjPrmm = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
                     cmd.Transaction = tran;
