@@ -2,6 +2,7 @@ namespace AldeRix.VelneVik
 {
     using Microsoft.ApplicationBlocks.Data;
     using MySql.Data.MySqlClient;
+    using Newtonsoft.Json;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -68,7 +69,7 @@ namespace AldeRix.VelneVik
                             oCommand.CommandType = CommandType.StoredProcedure;
                             oCommand.CommandText = StrPriCommanyText;
 
-                            oPriCommand = new MySqlParameter("@ObjPriTbl", ObjPriDt);
+                            oPriCommand = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
 
                             oCommand.Parameters.Add(oPriCommand);
 
@@ -105,7 +106,7 @@ namespace AldeRix.VelneVik
                             oAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
                             oAdapter.SelectCommand.CommandText = StrPriCommanyText;
 
-                            oPriCommand = new MySqlParameter("@ObjPriTbl", ObjPriDt);
+                            oPriCommand = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
 
                             oAdapter.SelectCommand.Parameters.Add(oPriCommand);
 
