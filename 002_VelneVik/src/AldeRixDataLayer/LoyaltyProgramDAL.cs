@@ -63,6 +63,7 @@ namespace AldeRix.VelneVik
                     using (MySqlCommand oCommand = new MySqlCommand())
                     {
                         using (MySqlTransaction oPriDbTran = GetTransaction())
+                        using (oPriDbTran.Connection)
                         {
                             oCommand.Transaction = oPriDbTran;
                             oCommand.Connection = oCommand.Transaction.Connection;
