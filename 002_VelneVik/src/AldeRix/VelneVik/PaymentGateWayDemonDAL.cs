@@ -1,6 +1,7 @@
 using System.Data;
 using MySql.Data.MySqlClient;
 using Microsoft.ApplicationBlocks.Data;
+using Newtonsoft.Json;
 using System;
 namespace AldeRix.VelneVik
 {
@@ -50,7 +51,7 @@ namespace AldeRix.VelneVik
                 MyCommand.CommandType = CommandType.StoredProcedure;
                 MyCommand.CommandText = S_PROC_WEBPURCHASE_UPDATEPAYMENTSTATUS;
                 MySqlParameter Param = null;
-                Param = new MySqlParameter("@WebPurchase_billingPayment", dt);
+                Param = new MySqlParameter("@WebPurchase_billingPayment", JsonConvert.SerializeObject(dt));
                 MyCommand.Parameters.Add(Param);
                 iRows = MyCommand.ExecuteNonQuery();
                 MyTransaction.Commit();
