@@ -64,7 +64,7 @@ namespace AldeRix.VelneVik
             }
             finally
             {
-                if (MyTransaction != null) { if (MyTransaction != null) { MyTransaction.Dispose(); } }
+                if (MyTransaction != null) { if (MyTransaction != null) { MyTransaction.Dispose(); MyTransaction.Connection.Dispose(); } }
             }
             return iRows;
             
