@@ -722,7 +722,7 @@ namespace AldeRix.VelneVik
             {
                 ObjPriTran = DataProvider.GetTransaction();
 
-                MySqlParameter ParamXML = new MySqlParameter("p_ObjPriXML", ObjPriDt);
+                MySqlParameter ParamXML = new MySqlParameter("p_ObjPriXML", JsonConvert.SerializeObject(ObjPriDt));
 
                 MySqlCommand SqlCmd = new MySqlCommand("proc_EligibleCampaignMember_Insert");
                 SqlCmd.CommandType = CommandType.StoredProcedure;
