@@ -494,7 +494,7 @@ namespace AldeRix.VelneVik
 
                 if (Convert.ToString(ObjPriRow["ReferredByCount"]) != "0" && Convert.ToString(ObjPriRow["ReferredBy"]) == "false")
                 {
-                    ObjPriSbuilder.AppendLine("SELECT COUNT(*) as 'NoOfRefferedBY' FROM gym_memberCommon where meco_ReferredBy= @MemberID AND meco_type IN(SELECT ID FROM dbo.getSplitFunction_Data_varchar(@RefferedBySource,','));");
+                    ObjPriSbuilder.AppendLine("SELECT COUNT(*) as 'NoOfRefferedBY' FROM gym_memberCommon where meco_ReferredBy= @MemberID AND FIND_IN_SET(meco_type, @RefferedBySource);");
                 }
                 else
                 {
