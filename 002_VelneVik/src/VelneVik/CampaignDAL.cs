@@ -771,6 +771,7 @@ namespace AldeRix.VelneVik
             if (ObjPriTran != null)
             {
                 ObjPriTran.Dispose();
+                ObjPriTran.Connection.Dispose();
             }
         }
     }
