@@ -193,7 +193,7 @@ namespace AldeRix.VelneVik
 
                 using (MySqlConnection conn = DataProvider.GetConnection())
                 { 
-                    Dt = SqlHelper.ExecuteDataset(conn, "UpdateProducttypemastercenterlized", parameter);
+                    Dt = SqlHelper.ExecuteDataset(tran, "UpdateProducttypemastercenterlized", parameter);
                  }
             }
             catch (Exception ex)
