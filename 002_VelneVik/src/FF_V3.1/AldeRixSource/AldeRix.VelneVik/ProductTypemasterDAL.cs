@@ -42,6 +42,7 @@ namespace AldeRix.VelneVik
                 cmd.Parameters.Add(parameters);
                 DataTable dataTable = new DataTable();
 
+                using (connection)
                 using (MySqlDataAdapter da = new MySqlDataAdapter(cmd))
                 {
                 da.Fill(dataTable);
@@ -126,6 +127,7 @@ namespace AldeRix.VelneVik
                 cmd.Parameters.Add(parameters);
                 cmd.Parameters.Add(new MySqlParameter("p_companyid", companyid));
 
+                using (connection)
                 using (MySqlDataAdapter da = new MySqlDataAdapter(cmd))
                 {
                     da.Fill(dataTable);
