@@ -184,7 +184,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "CreateContract_SP";
                 MySqlParameter param = null;
-                param = new MySqlParameter("@contractmaster", dt);
+                param = new MySqlParameter("@contractmaster", JsonConvert.SerializeObject(dt));
                 comm.Parameters.Add(param);
                 DataTable resultdata = new DataTable();
                 using (var adapter = new MySqlDataAdapter(comm))
@@ -213,7 +213,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "UpdateContract_SP";
                 MySqlParameter param = null;
-                param = new MySqlParameter("@contractmaster", dt);
+                param = new MySqlParameter("@contractmaster", JsonConvert.SerializeObject(dt));
                 comm.Parameters.Add(param);
                 DataTable resultdata = new DataTable();
                 using (var adapter = new MySqlDataAdapter(comm))
@@ -266,7 +266,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "Proc_insertcontractMaster";
                 MySqlParameter param = null;
-                param = new MySqlParameter("@insertContractmaster", dt);
+                param = new MySqlParameter("@insertContractmaster", JsonConvert.SerializeObject(dt));
                 comm.Parameters.Add(param);
                 result = comm.ExecuteNonQuery();
                 con.Close();
@@ -292,7 +292,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "Proc_UpdateContractmaster";
                 MySqlParameter param = null;
-                param = new MySqlParameter("@UpdateContractmaster", updatedt);
+                param = new MySqlParameter("@UpdateContractmaster", JsonConvert.SerializeObject(updatedt));
                 comm.Parameters.Add(param);
                 result = comm.ExecuteNonQuery();
                 con.Close();
@@ -528,7 +528,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "PROC_UpdatecontractRenwalData";
                 MySqlParameter param = null;
-                param = new MySqlParameter("@UpdateRenwalContractData", updatedt);
+                param = new MySqlParameter("@UpdateRenwalContractData", JsonConvert.SerializeObject(updatedt));
                 comm.Parameters.Add(param);
                 comm.Parameters.Add(new MySqlParameter("@Tenantid", Tenantid));
                 comm.Parameters.Add(new MySqlParameter("@UpdatedDate", UpdateDate));
@@ -559,7 +559,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "PROC_UpdatecontractRenwalData";
                 MySqlParameter param = null;
-                param = new MySqlParameter("@UpdateRenwalContractData", updatedt);
+                param = new MySqlParameter("@UpdateRenwalContractData", JsonConvert.SerializeObject(updatedt));
                 comm.Parameters.Add(param);
                 comm.Parameters.Add(new MySqlParameter("@Tenantid", Tenantid));
                 comm.Parameters.Add(new MySqlParameter("@UpdatedDate", UpdateDate));
@@ -674,7 +674,7 @@ namespace AldeRix.VelneVik
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "PROC_VerifyBankfileuploadData";
                 MySqlParameter verifybankfileUpload = null;
-                verifybankfileUpload = new MySqlParameter("@verifyBankfileuploadData_Type", dt);
+                verifybankfileUpload = new MySqlParameter("@verifyBankfileuploadData_Type", JsonConvert.SerializeObject(dt));
                 comm.Parameters.Add(verifybankfileUpload);
                 MySqlDataAdapter objAdapter = new MySqlDataAdapter();
                 objAdapter.SelectCommand = comm;
