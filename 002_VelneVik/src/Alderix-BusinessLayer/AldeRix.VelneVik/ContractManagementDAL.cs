@@ -154,6 +154,9 @@ namespace AldeRix.VelneVik
                 MySqlConnection con = null;
                 con = DataProvider.GetConnection();
                 con.Open();
+                comm.Connection = con;
+                comm.CommandType = CommandType.StoredProcedure;
+                comm.CommandText = S_PROC_getBankFilecollectiondetails;
                 comm.Parameters.Add(new MySqlParameter("@Tenantid", Tenantid));
                 comm.Parameters.Add(new MySqlParameter("@FromDate", Convert.ToDateTime(Date)));
                 comm.Parameters.Add(new MySqlParameter("@clientsearchoption", clientsearchoption));
