@@ -245,6 +245,8 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "CreateContractProducts_SP";
+                comm.Parameters.Add(new MySqlParameter("p_InsertContractProducts", JsonConvert.SerializeObject(dtcontractproducts)));
+                comm.Parameters.Add(new MySqlParameter("p_contractadditionalpayment_type", JsonConvert.SerializeObject(dtadditionalpayment)));
                 result = comm.ExecuteNonQuery();
                 con.Close();
                 return result;
