@@ -534,6 +534,9 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "Proc_ContractAdditionalPayment_Insert";
+                comm.Parameters.Add(new MySqlParameter("p_contractadditionalpayment_type", JsonConvert.SerializeObject(dt_additionalpayment)));
+                comm.Parameters.Add(new MySqlParameter("p_tenantid", tenantid));
+                comm.Parameters.Add(new MySqlParameter("p_ContractID", ContractID));
                 result = comm.ExecuteNonQuery();
                 con.Close();
                 return result;
