@@ -866,6 +866,9 @@ namespace AldeRix.VelneVik
             comm.CommandText = "Proc_Insert_SAbankfilehistory_type";
             MySqlParameter param = null;
             param = new MySqlParameter("@bankfilehistory", dt);
+            con.Close();
+            tran.Dispose();
+            tran.Connection.Close();
             return retval;
         }
 
