@@ -791,6 +791,7 @@ namespace AldeRix.VelneVik
                 if (tran != null)
                 {
                     tran.Dispose();
+                    tran.Connection.Close();
                 }
             }
             return retval;
