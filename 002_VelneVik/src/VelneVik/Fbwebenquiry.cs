@@ -24,9 +24,7 @@ namespace AldeRix.VelneVik
         public static MySqlDataReader getformdetails(MySqlParameter[] Param)
         {
             MySqlConnection conn = DataProvider.GetConnection();
-            {
-                return (SqlHelper.ExecuteReader(conn, S_Proc_getformdetailbyfanpageid, Param));
-            }
+            return (SqlHelper.ExecuteReader(conn, S_Proc_getformdetailbyfanpageid, Param));
         }
         public static int insertdetails(MySqlParameter[] Param)
         {

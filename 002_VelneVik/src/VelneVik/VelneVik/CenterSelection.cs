@@ -20,7 +20,7 @@ namespace AldeRix.VelneVik
         {
             using (MySqlConnection con = DataProvider.GetConnection())
             {
-                return SqlHelper.ExecuteDataset(DataProvider.GetConnection(), S_PROC_ACCOUNTMANAGER_USERSCENTER_GETALL_NEW, param);
+                return SqlHelper.ExecuteDataset(con, S_PROC_ACCOUNTMANAGER_USERSCENTER_GETALL_NEW, param);
             }
         }
 
@@ -28,7 +28,7 @@ namespace AldeRix.VelneVik
         {
             using (MySqlConnection con = DataProvider.GetConnection())
             {
-                return SqlHelper.ExecuteDataset(DataProvider.GetConnection(), S_PROC_MCR_USERSCENTER_GETALL, param);
+                return SqlHelper.ExecuteDataset(con, S_PROC_MCR_USERSCENTER_GETALL, param);
             }
         }
 
@@ -36,7 +36,7 @@ namespace AldeRix.VelneVik
         {
             using (MySqlConnection con = DataProvider.GetConnection())
             {
-                return SqlHelper.ExecuteDataset(DataProvider.GetConnection(), S_PROC_USERSCENTER_GETALL, param);
+                return SqlHelper.ExecuteDataset(con, S_PROC_USERSCENTER_GETALL, param);
             }
         }
 
@@ -44,7 +44,7 @@ namespace AldeRix.VelneVik
         {
             using (MySqlConnection con = DataProvider.GetConnection())
             {
-                return SqlHelper.ExecuteDataset(DataProvider.GetConnection(), S_COMPANY_GETALLTENANT, param);
+                return SqlHelper.ExecuteDataset(con, S_COMPANY_GETALLTENANT, param);
 
             }
         }
