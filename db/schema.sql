@@ -181,7 +181,7 @@ END //
 DELIMITER ;
 
 -- ############################################################
--- Members (J3 downloads, J4 uploads, J5 member time stamps): tables and stored procedures.
+-- Members (downloads, uploads, member time stamps): tables and stored procedures.
 -- Templates are stored as the hex text the service writes; readers that take raw bytes get UNHEX(...).
 -- Every stored or changed row takes the next EventId from Ac_Member_EventId_Seq, so incremental downloads see it.
 
@@ -534,7 +534,7 @@ END //
 DELIMITER ;
 
 -- ############################################################
--- Staff (J6): users, user time stamps, user shifts, shift punches, shift master, first-in/last-out attendance.
+-- Staff: users, user time stamps, user shifts, shift punches, shift master, first-in/last-out attendance.
 -- Merges take the JSON array the service serialises from its DataTable (keys as the columns are declared);
 -- the one all-null row of an empty list stores nothing. Every merge bumps EventId and SELECTs ROW_COUNT().
 

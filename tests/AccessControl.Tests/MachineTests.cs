@@ -9,7 +9,7 @@ namespace AccessControl.Tests
     [Collection("service host")]
     public class MachineTests
     {
-        // J1: the host started the README's way; a machine connects and is validated by tenant id and machine key.
+        // The host started the README's way; a machine connects and is validated by tenant id and machine key.
         [Fact]
         public void ConnectMachine_returns_the_machine_config_and_null_for_a_wrong_key()
         {

@@ -23,7 +23,7 @@ namespace AccessControl.Tests
             return TestDb.AddMachine(tenantId, key);
         }
 
-        // J3: a machine downloads members (by key, from another club, batchwise), memberships, live data and the counts.
+        // A machine downloads members (by key, from another club, batchwise), memberships, live data and the counts.
         [Fact]
         public void Machine_downloads_members_and_memberships_with_their_counts()
         {
@@ -56,7 +56,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J4: a machine uploads members, membership changes, freezes and palm matches; the two membership updates change the rows.
+        // A machine uploads members, membership changes, freezes and palm matches; the two membership updates change the rows.
         [Fact]
         public void Machine_uploads_members_memberships_freezes_and_palm_matches()
         {
@@ -101,7 +101,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J5: member door events go up and come back down.
+        // Member door events go up and come back down.
         [Fact]
         public void Member_time_stamps_written_are_read_back()
         {

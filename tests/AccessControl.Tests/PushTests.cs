@@ -21,7 +21,7 @@ namespace AccessControl.Tests
             catch (WebException ex) { throw new System.Exception(new System.IO.StreamReader(ex.Response.GetResponseStream()).ReadToEnd()); }
         }
 
-        // J11: the GetRequest page makes the service push machine details to the related connected machines.
+        // The GetRequest page makes the service push machine details to the related connected machines.
         [Fact]
         public void SendMemberEnrollMent_pushes_machine_details_to_related_machines_only()
         {
@@ -42,7 +42,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J11: SendAcUsers pushes their users to the machines whose staff changed.
+        // SendAcUsers pushes their users to the machines whose staff changed.
         [Fact]
         public void SendAcUsers_pushes_users_to_machines_whose_staff_changed()
         {

@@ -42,7 +42,7 @@ namespace AccessControl.Tests
                 new List<ScheduleXref_Members> { new ScheduleXref_Members { ClientXref_ScheduleId = 11, Xref_ScheduleId = xref, ScheduleId = scheduleId, MemberId = tenantId, StartDate = Start, EndDate = End, StatusId = memberStatus, PurposeId = 4, TenantId = tenantId } });
         }
 
-        // J7: countries, states, cities, and the tenants of the calling tenant's reciprocity groups.
+        // Countries, states, cities, and the tenants of the calling tenant's reciprocity groups.
         [Fact]
         public void Master_data_and_reciprocity_groups_download()
         {
@@ -71,7 +71,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J8: schedules with their staff and member bookings, purposes, rooms and schedule users of the tenant.
+        // Schedules with their staff and member bookings, purposes, rooms and schedule users of the tenant.
         [Fact]
         public void Schedules_bookings_purposes_rooms_and_schedule_users_download()
         {
@@ -100,7 +100,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J9: a new appointment (ScheduleId -1) is created with its host, member (booked on the member's base membership) and status, then updated.
+        // A new appointment (ScheduleId -1) is created with its host, member (booked on the member's base membership) and status, then updated.
         [Fact]
         public void Schedule_WritetoServer_creates_then_updates_an_appointment()
         {
@@ -123,7 +123,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J9 refusal: without a usable base membership (none, expired, or another club's) the appointment is refused with a message and nothing is stored.
+        // Refusal: without a usable base membership (none, expired, or another club's) the appointment is refused with a message and nothing is stored.
         [Theory]
         [InlineData("none")]
         [InlineData("expired")]
@@ -143,7 +143,7 @@ namespace AccessControl.Tests
             Assert.Equal(0L, TestDb.Scalar("SELECT COUNT(*) FROM Ac_ScheduleXref_Members WHERE TenantId = 9460"));
         }
 
-        // J9: schedules made offline arrive with their staff and member bookings, which are linked to them by the machine's ClientXref_ScheduleId.
+        // Schedules made offline arrive with their staff and member bookings, which are linked to them by the machine's ClientXref_ScheduleId.
         [Fact]
         public void Schedule_Offline_WritetoServer_stores_schedules_with_their_bookings()
         {
@@ -161,7 +161,7 @@ namespace AccessControl.Tests
             Assert.Equal(1L, TestDb.Scalar("SELECT COUNT(*) FROM Ac_Schedule WHERE TenantId = 9430 AND ClientXref_ScheduleId = 22"));
         }
 
-        // J9: member and staff bookings uploaded for a schedule are stored, and a booking sent again is updated.
+        // Member and staff bookings uploaded for a schedule are stored, and a booking sent again is updated.
         [Fact]
         public void ScheduleXref_writes_store_member_and_staff_bookings()
         {
@@ -180,7 +180,7 @@ namespace AccessControl.Tests
             Assert.Equal(302L, TestDb.Scalar($"SELECT UserId FROM Ac_ScheduleXref_Users WHERE TenantId = 9470 AND Xref_ScheduleId = {xref}"));
         }
 
-        // J9: a member's class booking status changes (for example booked -> attended).
+        // A member's class booking status changes (for example booked -> attended).
         [Fact]
         public void class_memberstatus_update_changes_the_members_class_status()
         {
@@ -197,7 +197,7 @@ namespace AccessControl.Tests
             Assert.Equal((sbyte)2, TestDb.Scalar($"SELECT StatusId FROM Ac_ScheduleXref_Members WHERE Xref_ScheduleId = {xref} AND MemberId = 9440"));
         }
 
-        // J9: a member joins a class from the device, on the member's base membership.
+        // A member joins a class from the device, on the member's base membership.
         [Fact]
         public void class_memberjoin_adds_the_member_to_the_class()
         {

@@ -24,7 +24,7 @@ namespace AccessControl.Tests
             DELETE FROM Ac_UserShiftTimeStamp WHERE CenterID = {tenantId}; DELETE FROM Ac_ShiftMaster WHERE TenantID = {tenantId};
             DELETE FROM Ac_StaffAttendanceFirstInLastOut WHERE CenterId = {tenantId};");
 
-        // J6: a machine uploads staff (templates), staff events and shifts, reads them back, and reads the shift master.
+        // A machine uploads staff (templates), staff events and shifts, reads them back, and reads the shift master.
         [Fact]
         public void Staff_users_events_and_shifts_written_by_a_machine_are_read_back()
         {
@@ -61,7 +61,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J6: the first punch of the day inserts the first-in/last-out row, a later "out" punch updates it.
+        // The first punch of the day inserts the first-in/last-out row, a later "out" punch updates it.
         [Fact]
         public void Shift_punches_insert_then_update_the_days_first_in_last_out_row()
         {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace AccessControl.Tests
 {
-    // J2 machine reports, J10 support, and the notifications of J4/J5/J6 (mails, SMS, follow-up).
+    // Machine reports, support, and the notifications of uploads, door events and staff punches (mails, SMS, follow-up).
     [Collection("service host")]
     public class SupportTests
     {
@@ -85,7 +85,7 @@ namespace AccessControl.Tests
             while (Sms.TryTake(out _)) { }
         }
 
-        // J2: the machine reports its config and a sync checkpoint, gets the time of its tenant's zone and its own address.
+        // The machine reports its config and a sync checkpoint, gets the time of its tenant's zone and its own address.
         [Fact]
         public void Machine_reports_config_and_sync_and_gets_zone_time_and_its_address()
         {
@@ -129,7 +129,7 @@ namespace AccessControl.Tests
             Assert.Equal(0L, TestDb.Scalar("SELECT COUNT(*) FROM Ac_Sync WHERE TenantId = 9502"));
         }
 
-        // J10: device error log, "contact support" mail, member quick search.
+        // Device error log, "contact support" mail, member quick search.
         [Fact]
         public void Error_log_is_stored_support_mail_is_sent_and_members_are_found()
         {
@@ -158,7 +158,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J5: a denied access is told to the member (SMS, follow-up, e-mail) only within the tenant's hour limits.
+        // A denied access is told to the member (SMS, follow-up, e-mail) only within the tenant's hour limits.
         [Theory]
         [InlineData(1, true)]
         [InlineData(30, false)]
@@ -196,7 +196,7 @@ namespace AccessControl.Tests
             }
         }
 
-        // J5: without a follow-up setting the mail still goes; an SMS that cannot go (no SMS provider) is not reported as told.
+        // Without a follow-up setting the mail still goes; an SMS that cannot go (no SMS provider) is not reported as told.
         [Theory]
         [InlineData("follow-up")]
         [InlineData("SMS provider")]
@@ -221,7 +221,7 @@ namespace AccessControl.Tests
             Assert.Equal(missing == "SMS provider" ? "" : "78", ids);
         }
 
-        // J4: a palm match upload mails the list of matching members to the tenant (on a background thread).
+        // A palm match upload mails the list of matching members to the tenant (on a background thread).
         [Fact]
         public void A_palm_match_upload_mails_the_tenant()
         {
@@ -237,7 +237,7 @@ namespace AccessControl.Tests
             Assert.Contains("<td>12</td><td>Ravi Rao</td>", mail);
         }
 
-        // J6: a shift punch with a late reason mails the late report to the tenant (on a background thread).
+        // A shift punch with a late reason mails the late report to the tenant (on a background thread).
         [Fact]
         public void A_late_shift_punch_mails_the_late_report()
         {

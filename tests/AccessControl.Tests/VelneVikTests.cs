@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AccessControl.Tests
 {
-    // J12: the VelneVik data layer runs its stored procedures through SqlHelper.
+    // The VelneVik data layer runs its stored procedures through SqlHelper.
     public class VelneVikTests
     {
         [Fact]
