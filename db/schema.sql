@@ -1,4 +1,4 @@
--- Access control back end: tables and stored procedures (MariaDB 10.6+), plainest working form.
+-- Access control back end: tables and stored procedures (MariaDB 10.6+).
 -- Loaded by db/start-mariadb.sh into the database `accesscontrol`; safe to load again (keeps rows).
 
 -- ============================================================ tenants and machines
