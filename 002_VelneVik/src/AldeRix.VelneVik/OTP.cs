@@ -75,7 +75,7 @@ namespace AldeRix.VelneVik
                                 new MySqlParameter("@posteddate", postedDate),
                                 new MySqlParameter("@responseDate", responseDate),
                                 new MySqlParameter("@responsejobid", dicStatus["responseJobid"]),
-                                new MySqlParameter("@responseStatus", (object) (dicStatus["responseStatusId"] == "11")),
+                                new MySqlParameter("@responseStatus", dicStatus["responseStatusId"] == "11"),
                               new MySqlParameter("@TemplateText", TemplateText),
                               new MySqlParameter("@LanguageId", LanguageID)
             };
@@ -99,7 +99,7 @@ namespace AldeRix.VelneVik
             MySqlParameter[] param = new MySqlParameter[]{
                                    new MySqlParameter("@tenantid", tenantid),
                                     new MySqlParameter("@userid", userid),
-                                     new MySqlParameter("@templateId", (object) (null))
+                                     new MySqlParameter("@templateId", null)
             };
 
             MySqlConnection conn = GetConnection();

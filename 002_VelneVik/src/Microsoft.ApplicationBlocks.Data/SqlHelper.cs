@@ -80,7 +80,7 @@ namespace Microsoft.ApplicationBlocks.Data
             }
             MySqlParameter[] clone = new MySqlParameter[cached.Length];
             for (int i = 0; i < cached.Length; i++)
-                clone[i] = (MySqlParameter)((ICloneable)cached[i]).Clone();
+                clone[i] = cached[i].Clone();
             return clone;
         }
 
