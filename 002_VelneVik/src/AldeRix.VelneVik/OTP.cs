@@ -80,9 +80,9 @@ namespace AldeRix.VelneVik
                               new MySqlParameter("@LanguageId", LanguageID)
             };
 
-            using (MySqlConnection conn1 = DataProvider.GetConnection())
+            using (MySqlConnection conn = DataProvider.GetConnection())
             {
-                result = SqlHelper.ExecuteDataset(conn1, "proc_user_Queuemobileno_forsendingsms_subjobid_live", param).Tables[0];
+                result = SqlHelper.ExecuteDataset(conn, "proc_user_Queuemobileno_forsendingsms_subjobid_live", param).Tables[0];
             }
             return Convert.ToInt32(result.Rows[0][0]);
         }
