@@ -186,9 +186,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "CreateContract_SP";
-                MySqlParameter param = null;
-                param = new MySqlParameter("@contractmaster", JsonConvert.SerializeObject(dt));
-                comm.Parameters.Add(param);
+                comm.Parameters.Add(new MySqlParameter("@contractmaster", JsonConvert.SerializeObject(dt)));
                 DataTable resultdata = new DataTable();
                 using (var adapter = new MySqlDataAdapter(comm))
                 {
@@ -215,9 +213,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "UpdateContract_SP";
-                MySqlParameter param = null;
-                param = new MySqlParameter("@contractmaster", JsonConvert.SerializeObject(dt));
-                comm.Parameters.Add(param);
+                comm.Parameters.Add(new MySqlParameter("@contractmaster", JsonConvert.SerializeObject(dt)));
                 DataTable resultdata = new DataTable();
                 using (var adapter = new MySqlDataAdapter(comm))
                 {
@@ -270,9 +266,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "Proc_insertcontractMaster";
-                MySqlParameter param = null;
-                param = new MySqlParameter("@insertContractmaster", JsonConvert.SerializeObject(dt));
-                comm.Parameters.Add(param);
+                comm.Parameters.Add(new MySqlParameter("@insertContractmaster", JsonConvert.SerializeObject(dt)));
                 result = comm.ExecuteNonQuery();
                 con.Close();
                 return result;
@@ -296,9 +290,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "Proc_UpdateContractmaster";
-                MySqlParameter param = null;
-                param = new MySqlParameter("@UpdateContractmaster", JsonConvert.SerializeObject(updatedt));
-                comm.Parameters.Add(param);
+                comm.Parameters.Add(new MySqlParameter("@UpdateContractmaster", JsonConvert.SerializeObject(updatedt)));
                 result = comm.ExecuteNonQuery();
                 con.Close();
                 return result;
@@ -446,15 +438,12 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "InsertContractMaster_sp";
-                string JSONresult1 = JsonConvert.SerializeObject(dtcontractmaster);
-                string JSONresult2 = JsonConvert.SerializeObject(dtcontractproducts);
-                comm.Parameters.Add(new MySqlParameter("p_insertContractmaster", JSONresult1));
-                comm.Parameters.Add(new MySqlParameter("p_InsertContractProducts", JSONresult2));
+                comm.Parameters.Add(new MySqlParameter("p_insertContractmaster", JsonConvert.SerializeObject(dtcontractmaster)));
+                comm.Parameters.Add(new MySqlParameter("p_InsertContractProducts", JsonConvert.SerializeObject(dtcontractproducts)));
 
                 if (dtadditionalpayment.Rows.Count != 0)
                 {
-                    string JSONresult3 = JsonConvert.SerializeObject(dtadditionalpayment);
-                    comm.Parameters.Add(new MySqlParameter("p_contractadditionalpayment_type", JSONresult3));
+                    comm.Parameters.Add(new MySqlParameter("p_contractadditionalpayment_type", JsonConvert.SerializeObject(dtadditionalpayment)));
                 }
                 else
                 {
@@ -496,15 +485,12 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "UpdateContractMaster_sp";
-                string JSONresult1 = JsonConvert.SerializeObject(dtcontractmaster);
-                string JSONresult2 = JsonConvert.SerializeObject(dtcontractproducts);
-                comm.Parameters.Add(new MySqlParameter("p_UpdateContractMaster", JSONresult1));
-                comm.Parameters.Add(new MySqlParameter("p_UpdateContractProducts", JSONresult2));
+                comm.Parameters.Add(new MySqlParameter("p_UpdateContractMaster", JsonConvert.SerializeObject(dtcontractmaster)));
+                comm.Parameters.Add(new MySqlParameter("p_UpdateContractProducts", JsonConvert.SerializeObject(dtcontractproducts)));
 
                 if (dtadditionalpayment.Rows.Count != 0)
                 {
-                    string JSONresult3 = JsonConvert.SerializeObject(dtadditionalpayment);
-                    comm.Parameters.Add(new MySqlParameter("p_contractadditionalpayment_type", JSONresult3));
+                    comm.Parameters.Add(new MySqlParameter("p_contractadditionalpayment_type", JsonConvert.SerializeObject(dtadditionalpayment)));
                 }
                 else
                 {
@@ -574,9 +560,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "PROC_UpdatecontractRenwalData";
-                MySqlParameter param = null;
-                param = new MySqlParameter("@UpdateRenwalContractData", JsonConvert.SerializeObject(updatedt));
-                comm.Parameters.Add(param);
+                comm.Parameters.Add(new MySqlParameter("@UpdateRenwalContractData", JsonConvert.SerializeObject(updatedt)));
                 comm.Parameters.Add(new MySqlParameter("@Tenantid", Tenantid));
                 comm.Parameters.Add(new MySqlParameter("@UpdatedDate", UpdateDate));
                 comm.Parameters.Add(new MySqlParameter("@Updatedby", updatedby));
@@ -605,9 +589,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = tran.Connection;
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "PROC_UpdatecontractRenwalData";
-                MySqlParameter param = null;
-                param = new MySqlParameter("@UpdateRenwalContractData", JsonConvert.SerializeObject(updatedt));
-                comm.Parameters.Add(param);
+                comm.Parameters.Add(new MySqlParameter("@UpdateRenwalContractData", JsonConvert.SerializeObject(updatedt)));
                 comm.Parameters.Add(new MySqlParameter("@Tenantid", Tenantid));
                 comm.Parameters.Add(new MySqlParameter("@UpdatedDate", UpdateDate));
                 comm.Parameters.Add(new MySqlParameter("@Updatedby", updatedby));
@@ -720,9 +702,7 @@ namespace AldeRix.VelneVik
                 comm.Connection = DataProvider.GetConnection();
                 comm.CommandType = CommandType.StoredProcedure;
                 comm.CommandText = "PROC_VerifyBankfileuploadData";
-                MySqlParameter verifybankfileUpload = null;
-                verifybankfileUpload = new MySqlParameter("@verifyBankfileuploadData_Type", JsonConvert.SerializeObject(dt));
-                comm.Parameters.Add(verifybankfileUpload);
+                comm.Parameters.Add(new MySqlParameter("@verifyBankfileuploadData_Type", JsonConvert.SerializeObject(dt)));
                 MySqlDataAdapter objAdapter = new MySqlDataAdapter();
                 objAdapter.SelectCommand = comm;
                 objAdapter.Fill(resultDataSet);

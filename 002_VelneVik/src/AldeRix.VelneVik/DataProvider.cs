@@ -70,9 +70,7 @@ namespace AldeRix.VelneVik
 
         public static string GetOleDbConnectionString(string FileName, ref string strLocation)
         {
-            string oleDbStr = string.Empty;
-            oleDbStr = "Provider=Microsoft.Jet.OLEDB.4.0;charset=UTF8MB4; Data Source=" + strLocation + "; " + "Extended Properties=\"Excel 8.0;HDR=Yes\";";
-            return oleDbStr;
+            return "Provider=Microsoft.Jet.OLEDB.4.0;charset=UTF8MB4; Data Source=" + strLocation + "; " + "Extended Properties=\"Excel 8.0;HDR=Yes\";";
         }
         public static OleDbConnection GetOleDbConnection(string OleDbConnStr)
         {

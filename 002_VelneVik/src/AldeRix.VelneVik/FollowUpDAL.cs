@@ -101,15 +101,11 @@ namespace AldeRix.VelneVik
         /// <param name="param"></param>
         public static MySqlDataReader LatestFollowup_GetAll(MySqlParameter[] param)
         {
-            MySqlDataReader reader;
-            reader = SqlHelper.ExecuteReader(GetConnectionString(), S_LATESTFOLLOWUP_FF_GETALL, param);
-            return reader;
+            return SqlHelper.ExecuteReader(GetConnectionString(), S_LATESTFOLLOWUP_FF_GETALL, param);
         }
         public static MySqlDataReader Followup_GetAll(MySqlParameter[] param)
         {
-            MySqlDataReader reader;
-            reader = SqlHelper.ExecuteReader(GetConnectionString(), S_FOLLOWUP_FF_GETALL, param);
-            return reader;
+            return SqlHelper.ExecuteReader(GetConnectionString(), S_FOLLOWUP_FF_GETALL, param);
         }
 
         /// <summary>

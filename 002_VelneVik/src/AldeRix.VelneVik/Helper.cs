@@ -52,7 +52,6 @@ namespace AldeRix.VelneVik
         public static DataTable get_gymParameter(string parametre, bool blnBlank, String TENANTID)
         {
             string strSQL = "";
-            string TenantID = TENANTID;
 
             if (blnBlank == true)
             {
@@ -65,7 +64,7 @@ namespace AldeRix.VelneVik
 
             MySqlParameter[] param = new MySqlParameter[]{
                 new MySqlParameter("@parametre", parametre.Trim()),
-                new MySqlParameter("@TenantID", TenantID ?? string.Empty)
+                new MySqlParameter("@TenantID", TENANTID ?? string.Empty)
             };
 
             using (MySqlConnection conn = DataProvider.GetConnection())

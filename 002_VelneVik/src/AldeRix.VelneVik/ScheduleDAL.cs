@@ -471,9 +471,7 @@ namespace AldeRix.VelneVik
 
         public static long Schedule_MemberAppointmentStatus_Update(MySqlTransaction tran, MySqlParameter[] param)
         {
-            DataTable dt = new DataTable();
-            dt = SqlHelper.ExecuteDataset(tran, SCHEDULE_MEMBERAPPOINTMENTSTATUS_UPDATE, param).Tables[0];
-            return (long)dt.Rows[0][0];
+            return (long)SqlHelper.ExecuteDataset(tran, SCHEDULE_MEMBERAPPOINTMENTSTATUS_UPDATE, param).Tables[0].Rows[0][0];
         }
 
         public static MySqlDataReader Schedule_Users_ByAppointment(MySqlParameter[] param)

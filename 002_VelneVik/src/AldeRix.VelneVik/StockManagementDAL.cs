@@ -1726,9 +1726,7 @@ namespace AldeRix.VelneVik
                     cmd.Connection = conn;
                     cmd.CommandType = CommandType.StoredProcedure;
                     cmd.CommandText = S_PROC_LOT_INFORMATION_ADJUST;
-                    MySqlParameter Param = null;
-                    Param = new MySqlParameter("@Stock_LotAdjusementData", JsonConvert.SerializeObject(dtLOT));
-                    cmd.Parameters.Add(Param);
+                    cmd.Parameters.Add(new MySqlParameter("@Stock_LotAdjusementData", JsonConvert.SerializeObject(dtLOT)));
                     MySqlDataAdapter sda = new MySqlDataAdapter();
                     sda.SelectCommand = cmd;
                     sda.Fill(ObjPriDt);                   
