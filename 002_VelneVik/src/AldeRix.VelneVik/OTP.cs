@@ -75,14 +75,14 @@ namespace AldeRix.VelneVik
                                 new MySqlParameter("@posteddate", postedDate),
                                 new MySqlParameter("@responseDate", responseDate),
                                 new MySqlParameter("@responsejobid", dicStatus["responseJobid"]),
-                                new MySqlParameter("@responseStatus", (object) (dicStatus["responseStatusId"] == "11")),
+                                new MySqlParameter("@responseStatus", dicStatus["responseStatusId"] == "11"),
                               new MySqlParameter("@TemplateText", TemplateText),
                               new MySqlParameter("@LanguageId", LanguageID)
             };
 
-            using (MySqlConnection conn1 = DataProvider.GetConnection())
+            using (MySqlConnection conn = DataProvider.GetConnection())
             {
-                result = SqlHelper.ExecuteDataset(conn1, "proc_user_Queuemobileno_forsendingsms_subjobid_live", param).Tables[0];
+                result = SqlHelper.ExecuteDataset(conn, "proc_user_Queuemobileno_forsendingsms_subjobid_live", param).Tables[0];
             }
             return Convert.ToInt32(result.Rows[0][0]);
         }
@@ -99,7 +99,7 @@ namespace AldeRix.VelneVik
             MySqlParameter[] param = new MySqlParameter[]{
                                    new MySqlParameter("@tenantid", tenantid),
                                     new MySqlParameter("@userid", userid),
-                                     new MySqlParameter("@templateId", (object) (null))
+                                     new MySqlParameter("@templateId", null)
             };
 
             MySqlConnection conn = GetConnection();
