@@ -9,10 +9,10 @@ namespace AldeRix.VelneVik.Api
     /// </summary>
     public class Appointment
     {
-        private const string PROC_API_GETCLASSBYMEMBERID = "Proc_API_GetAppointmentByMemberId";
+        private const string PROC_API_GETAPPOINTMENTBYMEMBERID = "Proc_API_GetAppointmentByMemberId";
         public static DataTable GetAppointment(MySqlParameter[] prm)
         {
-            return SqlHelper.ExecuteDataset(DataProvider.GetConnection(), PROC_API_GETCLASSBYMEMBERID, prm).Tables[0];
+            return SqlHelper.ExecuteDataset(DataProvider.GetConnection(), PROC_API_GETAPPOINTMENTBYMEMBERID, prm).Tables[0];
         }
         public static DataSet GetAppointmentSlot(MySqlParameter[] prm)
         {

@@ -55,7 +55,7 @@ namespace AldeRix.VelneVik
 
         public static void FunSaveBatchData(DataTable ObjPriDt, string StrPriCommanyText, string StrPriTypeName)
         {
-            MySqlParameter oPriCommand = null;
+            MySqlParameter oPriParam = null;
             try
             {
                 using (MySqlConnection oPriDBCon = GetConnection())
@@ -70,9 +70,9 @@ namespace AldeRix.VelneVik
                             oCommand.CommandType = CommandType.StoredProcedure;
                             oCommand.CommandText = StrPriCommanyText;
 
-                            oPriCommand = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
+                            oPriParam = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
 
-                            oCommand.Parameters.Add(oPriCommand);
+                            oCommand.Parameters.Add(oPriParam);
 
                             oCommand.ExecuteNonQuery();
                             oCommand.Transaction.Commit();
@@ -86,14 +86,14 @@ namespace AldeRix.VelneVik
             }
             finally
             {
-                oPriCommand = null;
+                oPriParam = null;
             }
         }
 
 
         public static DataTable FunGetBatchData(DataTable ObjPriDt, string StrPriCommanyText, string StrPriTypeName)
         {
-            MySqlParameter oPriCommand = null;
+            MySqlParameter oPriParam = null;
             DataTable oPriDt = new DataTable();
             try
             {
@@ -107,9 +107,9 @@ namespace AldeRix.VelneVik
                             oAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
                             oAdapter.SelectCommand.CommandText = StrPriCommanyText;
 
-                            oPriCommand = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
+                            oPriParam = new MySqlParameter("@ObjPriTbl", JsonConvert.SerializeObject(ObjPriDt));
 
-                            oAdapter.SelectCommand.Parameters.Add(oPriCommand);
+                            oAdapter.SelectCommand.Parameters.Add(oPriParam);
 
                               oAdapter.Fill(oPriDt);
                         }
@@ -122,7 +122,7 @@ namespace AldeRix.VelneVik
             }
             finally
             {
-                oPriCommand = null;
+                oPriParam = null;
             }
             return oPriDt;
         }

@@ -147,7 +147,7 @@ namespace AldeRix.VelneVik
         public static DataSet VerifyDuplicateGroupnameandsaveDAL(DataTable dt,MySqlTransaction tran)
         {
 
-            DataSet dataTable = new DataSet();
+            DataSet dataSet = new DataSet();
             try
             {
                 MySqlCommand cmd = new MySqlCommand();
@@ -167,22 +167,22 @@ namespace AldeRix.VelneVik
 
                 using (MySqlDataAdapter da = new MySqlDataAdapter(cmd))
                 {
-                    da.Fill(dataTable);
+                    da.Fill(dataSet);
                 }
-                return dataTable;
+                return dataSet;
 
             }
             catch (Exception ex)
             {
                 dt.Dispose();
-                dataTable.Dispose();
+                dataSet.Dispose();
                 throw ex;
             }
         }
 
         public static DataSet UpdateProductTyeMasterDAL(DataTable dt, MySqlTransaction tran)
         {
-            DataSet Dt = new DataSet();
+            DataSet dataSet = new DataSet();
             try
             {
                 if (dt.Rows.Count == 0)
@@ -195,14 +195,14 @@ namespace AldeRix.VelneVik
 
                 using (MySqlConnection conn = DataProvider.GetConnection())
                 { 
-                    Dt = SqlHelper.ExecuteDataset(tran, "UpdateProducttypemastercenterlized", parameter);
+                    dataSet = SqlHelper.ExecuteDataset(tran, "UpdateProducttypemastercenterlized", parameter);
                  }
             }
             catch (Exception ex)
             {
                 throw ex;
             }
-            return Dt;
+            return dataSet;
         }
 
         public static int SaveProducttypeGroupmappingDAL(string[] Q,int Productypeid, MySqlTransaction tran)

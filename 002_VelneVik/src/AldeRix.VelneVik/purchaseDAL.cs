@@ -22,7 +22,7 @@ namespace AldeRix.VelneVik
         private const string S_PROC_GETTAXCOMPLIANCEDETAILS_BYTENANT = "Proc_GetAllTaxDetails_ByTenantId";
         public static DataSet GetMemberships(int IntPriTenantID, string IntPriProductTypeID, DataTable ObjPriElligibleCampDt, int IntPriMemberID, bool IsAgreement, string Now, int IntPriAgreementGraceDays, string StrPriShowOnWebsite)
         {
-            DataSet dsaLc = new DataSet();
+            DataSet ds = new DataSet();
             MySqlParameter[] objMySqlParameter = new MySqlParameter[8];
 
             if (StrPriShowOnWebsite == "")
@@ -44,7 +44,7 @@ namespace AldeRix.VelneVik
                 objMySqlParameter[7] = new MySqlParameter("@ShowOnWebsite", (StrPriShowOnWebsite == "") ? (object)DBNull.Value : (object)StrPriShowOnWebsite);
 
                 MySqlConnection sqlCon = DataProvider.GetConnection();
-                dsaLc = SqlHelper.ExecuteDataset(sqlCon, "Proc_purchase_getproductpackagebyproducttype_elligiblecampaign", objMySqlParameter);
+                ds = SqlHelper.ExecuteDataset(sqlCon, "Proc_purchase_getproductpackagebyproducttype_elligiblecampaign", objMySqlParameter);
                 sqlCon.Close();
 
             }
@@ -57,7 +57,7 @@ namespace AldeRix.VelneVik
                 objMySqlParameter = null;
             }
 
-            return dsaLc;
+            return ds;
         }
         public static DataSet GetTaxDetails(MySqlParameter[] param)
         {
@@ -66,7 +66,7 @@ namespace AldeRix.VelneVik
         }
         public static DataSet GetMemberships_Offline(int IntPriTenantID, string IntPriProductTypeID)
         {
-            DataSet dsaLc = new DataSet();
+            DataSet ds = new DataSet();
             MySqlParameter[] objMySqlParameter = new MySqlParameter[2];
 
             try
@@ -77,7 +77,7 @@ namespace AldeRix.VelneVik
                 objMySqlParameter[1].Value = IntPriProductTypeID;
                 using (MySqlConnection sqlCon = DataProvider.GetConnection())
                 {
-                    dsaLc = SqlHelper.ExecuteDataset(sqlCon, S_PROC_PURCHASE_GETPRODUCTPACKAGEBYPRODUCTTYPE_OFFLINE, objMySqlParameter);
+                    ds = SqlHelper.ExecuteDataset(sqlCon, S_PROC_PURCHASE_GETPRODUCTPACKAGEBYPRODUCTTYPE_OFFLINE, objMySqlParameter);
                 }
 
             }
@@ -90,7 +90,7 @@ namespace AldeRix.VelneVik
                 objMySqlParameter = null;
             }
 
-            return dsaLc;
+            return ds;
         }
 
         /// <summary>
