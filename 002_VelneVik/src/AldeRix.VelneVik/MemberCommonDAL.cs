@@ -199,7 +199,7 @@ namespace AldeRix.VelneVik
 
         public static int Insert_Prepaid_Deposit_Amount_Transaction(MySqlTransaction tran, MySqlParameter[] param)
         {
-            return Convert.ToInt32(Convert.ToInt32(SqlHelper.ExecuteScalar(tran, S_PREPAID_DEPOSIT_AMOUNT_TRANSACTION_INSERT, param)));
+            return Convert.ToInt32(SqlHelper.ExecuteScalar(tran, S_PREPAID_DEPOSIT_AMOUNT_TRANSACTION_INSERT, param));
         }
         #endregion
 
