@@ -32,16 +32,8 @@ namespace AccessControl_V2_Service
                 ScheduleBLL.HostUserId = objSchedule.HostUserId;
                 ScheduleBLL.PurposeId = objSchedule.PurposeId;
                 ScheduleBLL.PurposeName = objSchedule.PurposeName;
-                DateTime? startDate = objSchedule.StartDate;
-                Schedule schedule1 = ScheduleBLL;
-                startDate = objSchedule.StartDate;
-                DateTimeOffset dateTimeOffset1 = TimeZoneConverter.ToDateTimeOffset(startDate.Value, AuthMachineTenantConfig.TimeZone);
-                schedule1.StartDate = dateTimeOffset1;
-                DateTime? endDate = objSchedule.EndDate;
-                Schedule schedule2 = ScheduleBLL;
-                endDate = objSchedule.EndDate;
-                DateTimeOffset dateTimeOffset2 = TimeZoneConverter.ToDateTimeOffset(endDate.Value, AuthMachineTenantConfig.TimeZone);
-                schedule2.EndDate = dateTimeOffset2;
+                ScheduleBLL.StartDate = TimeZoneConverter.ToDateTimeOffset(objSchedule.StartDate.Value, AuthMachineTenantConfig.TimeZone);
+                ScheduleBLL.EndDate = TimeZoneConverter.ToDateTimeOffset(objSchedule.EndDate.Value, AuthMachineTenantConfig.TimeZone);
                 ScheduleBLL.IsSchedule = objSchedule.IsSchedule;
                 ScheduleBLL.IsAllDay = objSchedule.IsAllDay;
                 ScheduleBLL.guid = objSchedule.guid;
@@ -57,50 +49,15 @@ namespace AccessControl_V2_Service
                 ScheduleBLL.RoomId = objSchedule.RoomId;
                 ScheduleBLL.RoomName = objSchedule.RoomName;
                 ScheduleBLL.UpdatedBy = objSchedule.UpdatedBy;
-                Schedule schedule3 = ScheduleBLL;
-                DateTime? updatedDate = objSchedule.UpdatedDate;
-                DateTimeOffset? nullable;
-                DateTimeOffset? nullable1;
-                if (!updatedDate.HasValue)
-                {
-                    nullable = new DateTimeOffset?();
-                    nullable1 = nullable;
-                }
-                else
-                    nullable1 = new DateTimeOffset?(updatedDate.GetValueOrDefault());
-                schedule3.UpdatedDate = nullable1;
-                Schedule schedule4 = ScheduleBLL;
-                updatedDate = objSchedule.MachineTime;
-                DateTimeOffset? nullable2;
-                if (!updatedDate.HasValue)
-                {
-                    nullable = new DateTimeOffset?();
-                    nullable2 = nullable;
-                }
-                else
-                    nullable2 = new DateTimeOffset?(updatedDate.GetValueOrDefault());
-                schedule4.MachineTime = nullable2;
-                Schedule schedule5 = ScheduleBLL;
-                updatedDate = objSchedule.ServerTime;
-                DateTimeOffset? nullable3;
-                if (!updatedDate.HasValue)
-                {
-                    nullable = new DateTimeOffset?();
-                    nullable3 = nullable;
-                }
-                else
-                    nullable3 = new DateTimeOffset?(updatedDate.GetValueOrDefault());
-                schedule5.ServerTime = nullable3;
+                ScheduleBLL.UpdatedDate = objSchedule.UpdatedDate;
+                ScheduleBLL.MachineTime = objSchedule.MachineTime;
+                ScheduleBLL.ServerTime = objSchedule.ServerTime;
                 ScheduleBLL.TimeType = objSchedule.TimeType;
                 ScheduleBLL.MachineTimeVerifiedBy = new int?(objSchedule.MachineTimeVerifiedby);
                 ScheduleBLL.isapirequest = true;
-                updatedDate = objSchedule.VerifiedTime;
-                if (updatedDate.HasValue)
+                if (objSchedule.VerifiedTime.HasValue)
                 {
-                    Schedule schedule6 = ScheduleBLL;
-                    updatedDate = objSchedule.VerifiedTime;
-                    DateTime? nullable4 = new DateTime?(updatedDate.Value);
-                    schedule6.VerifiedTime = nullable4;
+                    ScheduleBLL.VerifiedTime = objSchedule.VerifiedTime.Value;
                 }
                 ScheduleBLL.VerifiedComments = objSchedule.VerifiedComments;
                 ScheduleBLL.ClassSubtype = objSchedule.ClassSubtype;
@@ -141,70 +98,17 @@ namespace AccessControl_V2_Service
                     scheduleXrefUsersArray[0].PurposeName = objUsers.PurposeName;
                     scheduleXrefUsersArray[0].TenantId = objUsers.TenantId;
                     scheduleXrefUsersArray[0].TenantName = objUsers.TenantName;
-                    ScheduleXRef_Users scheduleXrefUsers1 = scheduleXrefUsersArray[0];
-                    startDate = objUsers.StartDate;
-                    DateTimeOffset? nullable5;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable5 = nullable;
-                    }
-                    else
-                        nullable5 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefUsers1.StartDate = nullable5;
-                    ScheduleXRef_Users scheduleXrefUsers2 = scheduleXrefUsersArray[0];
-                    startDate = objUsers.EndDate;
-                    DateTimeOffset? nullable6;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable6 = nullable;
-                    }
-                    else
-                        nullable6 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefUsers2.EndDate = nullable6;
+                    scheduleXrefUsersArray[0].StartDate = objUsers.StartDate;
+                    scheduleXrefUsersArray[0].EndDate = objUsers.EndDate;
                     scheduleXrefUsersArray[0].UpdatedBy = objUsers.UpdatedBy;
-                    ScheduleXRef_Users scheduleXrefUsers3 = scheduleXrefUsersArray[0];
-                    startDate = objUsers.UpdatedDate;
-                    DateTimeOffset? nullable7;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable7 = nullable;
-                    }
-                    else
-                        nullable7 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefUsers3.UpdatedDate = nullable7;
-                    ScheduleXRef_Users scheduleXrefUsers4 = scheduleXrefUsersArray[0];
-                    startDate = objSchedule.MachineTime;
-                    DateTimeOffset? nullable8;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable8 = nullable;
-                    }
-                    else
-                        nullable8 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefUsers4.MachineTime = nullable8;
-                    ScheduleXRef_Users scheduleXrefUsers5 = scheduleXrefUsersArray[0];
-                    startDate = objSchedule.ServerTime;
-                    DateTimeOffset? nullable9;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable9 = nullable;
-                    }
-                    else
-                        nullable9 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefUsers5.ServerTime = nullable9;
+                    scheduleXrefUsersArray[0].UpdatedDate = objUsers.UpdatedDate;
+                    scheduleXrefUsersArray[0].MachineTime = objSchedule.MachineTime;
+                    scheduleXrefUsersArray[0].ServerTime = objSchedule.ServerTime;
                     scheduleXrefUsersArray[0].TimeType = objSchedule.TimeType;
                     scheduleXrefUsersArray[0].MachineTimeVerifiedBy = new int?(objSchedule.MachineTimeVerifiedby);
                     if (objSchedule.VerifiedTime.HasValue)
                     {
-                        ScheduleXRef_Users scheduleXrefUsers6 = scheduleXrefUsersArray[0];
-                        startDate = objSchedule.VerifiedTime;
-                        DateTime? nullable10 = new DateTime?(startDate.Value);
-                        scheduleXrefUsers6.VerifiedTime = nullable10;
+                        scheduleXrefUsersArray[0].VerifiedTime = objSchedule.VerifiedTime.Value;
                     }
                     scheduleXrefUsersArray[0].VerifiedComments = objSchedule.VerifiedComments;
                     scheduleXrefUsersArray[0].ClassSubtype = objSchedule.ClassSubtype;
@@ -231,28 +135,8 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].TenantName = objMembers.TenantName;
                     resourceForSchedule[0].TrackMode = objSchedule.TrackMode;
                     resourceForSchedule[0].MachineId = objSchedule.MachineId;
-                    ScheduleXRef_Members scheduleXrefMembers1 = resourceForSchedule[0];
-                    startDate = objMembers.StartDate;
-                    DateTimeOffset? nullable11;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable11 = nullable;
-                    }
-                    else
-                        nullable11 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefMembers1.StartDate = nullable11;
-                    ScheduleXRef_Members scheduleXrefMembers2 = resourceForSchedule[0];
-                    startDate = objMembers.EndDate;
-                    DateTimeOffset? nullable12;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable12 = nullable;
-                    }
-                    else
-                        nullable12 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefMembers2.EndDate = nullable12;
+                    resourceForSchedule[0].StartDate = objMembers.StartDate;
+                    resourceForSchedule[0].EndDate = objMembers.EndDate;
                     if (schedule7.ScheduleMembers[0].StatusId != Convert.ToByte((object)objMembers.StatusId))
                     {
                         resourceForSchedule[0].StatusId = schedule7.ScheduleMembers[0].StatusId;
@@ -263,17 +147,7 @@ namespace AccessControl_V2_Service
                     }
 
                     resourceForSchedule[0].UpdatedBy = objMembers.UpdatedBy;
-                    ScheduleXRef_Members scheduleXrefMembers3 = resourceForSchedule[0];
-                    startDate = objMembers.UpdatedDate;
-                    DateTimeOffset? nullable13;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable13 = nullable;
-                    }
-                    else
-                        nullable13 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefMembers3.UpdatedDate = nullable13;
+                    resourceForSchedule[0].UpdatedDate = objMembers.UpdatedDate;
                     resourceForSchedule[0].Reason = objMembers.Reason;
 
                     if (!ScheduleBLL.IsSessionAvailable(resourceForSchedule[0].MemberId, ref SessionInfo, ref str))
@@ -292,36 +166,13 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].IsLatest = true;
                     resourceForSchedule[0].TotalBooked = (short)SessionInfo["TotalBooked"];
 
-                    ScheduleXRef_Members scheduleXrefMembers4 = resourceForSchedule[0];
-                    startDate = objSchedule.MachineTime;
-                    DateTimeOffset? nullable14;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable14 = nullable;
-                    }
-                    else
-                        nullable14 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefMembers4.MachineTime = nullable14;
-                    ScheduleXRef_Members scheduleXrefMembers5 = resourceForSchedule[0];
-                    startDate = objSchedule.ServerTime;
-                    DateTimeOffset? nullable15;
-                    if (!startDate.HasValue)
-                    {
-                        nullable = new DateTimeOffset?();
-                        nullable15 = nullable;
-                    }
-                    else
-                        nullable15 = new DateTimeOffset?(startDate.GetValueOrDefault());
-                    scheduleXrefMembers5.ServerTime = nullable15;
+                    resourceForSchedule[0].MachineTime = objSchedule.MachineTime;
+                    resourceForSchedule[0].ServerTime = objSchedule.ServerTime;
                     resourceForSchedule[0].TimeType = objSchedule.TimeType;
                     resourceForSchedule[0].MachineTimeVerifiedBy = new int?(objSchedule.MachineTimeVerifiedby);
                     if (objSchedule.VerifiedTime.HasValue)
                     {
-                        ScheduleXRef_Members scheduleXrefMembers6 = resourceForSchedule[0];
-                        startDate = objSchedule.VerifiedTime;
-                        DateTime? nullable16 = new DateTime?(startDate.Value);
-                        scheduleXrefMembers6.VerifiedTime = nullable16;
+                        resourceForSchedule[0].VerifiedTime = objSchedule.VerifiedTime.Value;
                     }
                     resourceForSchedule[0].VerifiedComments = objSchedule.VerifiedComments;
                     resourceForSchedule[0].ClassSubtype = objSchedule.ClassSubtype;
