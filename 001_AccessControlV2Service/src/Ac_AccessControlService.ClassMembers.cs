@@ -281,7 +281,7 @@ namespace AccessControl_V2_Service
                     objPf.ScheduleMembers[0].UnChargeablenoShow = (short)htSessionInfo["UnChargeablenoShow"];
                     objPf.ScheduleMembers[0].Used = Convert.ToBoolean(htSessionInfo["Used"]);
                     objPf.ScheduleMembers[0].TotalUsed = Convert.ToInt16(htSessionInfo["TotalUsed"]);
-                    objPf.ScheduleMembers[0].TotalBooked = (short)((short)1 + (short)htSessionInfo["TotalBooked"]);
+                    objPf.ScheduleMembers[0].TotalBooked = (short)(1 + (short)htSessionInfo["TotalBooked"]);
                     objPf.ScheduleMembers[0].TotalNoShow = Convert.ToInt16(htSessionInfo["TotalNoShow"]);
                     objPf.ScheduleMembers[0].IsLatest = true;
 

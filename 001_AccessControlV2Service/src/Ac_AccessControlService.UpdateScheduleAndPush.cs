@@ -53,7 +53,7 @@ namespace AccessControl_V2_Service
                 ScheduleBLL.MachineTime = objSchedule.MachineTime;
                 ScheduleBLL.ServerTime = objSchedule.ServerTime;
                 ScheduleBLL.TimeType = objSchedule.TimeType;
-                ScheduleBLL.MachineTimeVerifiedBy = new int?(objSchedule.MachineTimeVerifiedby);
+                ScheduleBLL.MachineTimeVerifiedBy = objSchedule.MachineTimeVerifiedby;
                 ScheduleBLL.isapirequest = true;
                 if (objSchedule.VerifiedTime.HasValue)
                 {
@@ -84,9 +84,9 @@ namespace AccessControl_V2_Service
                     ScheduleXRef_Users[] scheduleXrefUsersArray = new ScheduleXRef_Users[1];
                     scheduleXrefUsersArray[0] = new ScheduleXRef_Users();
                     scheduleXrefUsersArray[0].Xref_ScheduleId = objUsers.Xref_ScheduleId;
-                    scheduleXrefUsersArray[0].ScheduleId = new long?(objUsers.ScheduleId);
+                    scheduleXrefUsersArray[0].ScheduleId = objUsers.ScheduleId;
                     scheduleXrefUsersArray[0].UserId = objUsers.UserId;
-                    if (schedule7.ScheduleUsers[0].StatusId != Convert.ToByte((object)objUsers.StatusId))
+                    if (schedule7.ScheduleUsers[0].StatusId != Convert.ToByte(objUsers.StatusId))
                     {
                         scheduleXrefUsersArray[0].StatusId = schedule7.ScheduleUsers[0].StatusId;
                     }
@@ -105,7 +105,7 @@ namespace AccessControl_V2_Service
                     scheduleXrefUsersArray[0].MachineTime = objSchedule.MachineTime;
                     scheduleXrefUsersArray[0].ServerTime = objSchedule.ServerTime;
                     scheduleXrefUsersArray[0].TimeType = objSchedule.TimeType;
-                    scheduleXrefUsersArray[0].MachineTimeVerifiedBy = new int?(objSchedule.MachineTimeVerifiedby);
+                    scheduleXrefUsersArray[0].MachineTimeVerifiedBy = objSchedule.MachineTimeVerifiedby;
                     if (objSchedule.VerifiedTime.HasValue)
                     {
                         scheduleXrefUsersArray[0].VerifiedTime = objSchedule.VerifiedTime.Value;
@@ -115,8 +115,8 @@ namespace AccessControl_V2_Service
                     scheduleXrefUsersArray[0].ClassSubId = objSchedule.ClassSubId;
                     scheduleXrefUsersArray[0].Description = objSchedule.Description;
                     scheduleXrefUsersArray[0].vGuid = objSchedule.vGuid;
-                    scheduleXrefUsersArray[0].MAXCapacity = new short?(JSONConversion.assignShort((object)null));
-                    scheduleXrefUsersArray[0].MAXWaitList = new short?(JSONConversion.assignShort((object)null));
+                    scheduleXrefUsersArray[0].MAXCapacity = JSONConversion.assignShort(null);
+                    scheduleXrefUsersArray[0].MAXWaitList = JSONConversion.assignShort(null);
                     scheduleXrefUsersArray[0].RecordType = objSchedule.RecordType;
                     scheduleXrefUsersArray[0].IsRecurring = objSchedule.IsRecurring;
                     scheduleXrefUsersArray[0].SessionNature = objSchedule.SessionNature;
@@ -128,7 +128,7 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0] = new ScheduleXRef_Members();
                     resourceForSchedule[0].MemberId = objMembers.MemberId;
                     resourceForSchedule[0].Xref_ScheduleId = objMembers.Xref_ScheduleId;
-                    resourceForSchedule[0].ScheduleId = new long?(objMembers.ScheduleId);
+                    resourceForSchedule[0].ScheduleId = objMembers.ScheduleId;
                     resourceForSchedule[0].PurposeId = objMembers.PurposeId;
                     resourceForSchedule[0].PurposeName = objMembers.PurposeName;
                     resourceForSchedule[0].TenantId = objMembers.TenantId;
@@ -137,7 +137,7 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].MachineId = objSchedule.MachineId;
                     resourceForSchedule[0].StartDate = objMembers.StartDate;
                     resourceForSchedule[0].EndDate = objMembers.EndDate;
-                    if (schedule7.ScheduleMembers[0].StatusId != Convert.ToByte((object)objMembers.StatusId))
+                    if (schedule7.ScheduleMembers[0].StatusId != Convert.ToByte(objMembers.StatusId))
                     {
                         resourceForSchedule[0].StatusId = schedule7.ScheduleMembers[0].StatusId;
                     }
@@ -169,7 +169,7 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].MachineTime = objSchedule.MachineTime;
                     resourceForSchedule[0].ServerTime = objSchedule.ServerTime;
                     resourceForSchedule[0].TimeType = objSchedule.TimeType;
-                    resourceForSchedule[0].MachineTimeVerifiedBy = new int?(objSchedule.MachineTimeVerifiedby);
+                    resourceForSchedule[0].MachineTimeVerifiedBy = objSchedule.MachineTimeVerifiedby;
                     if (objSchedule.VerifiedTime.HasValue)
                     {
                         resourceForSchedule[0].VerifiedTime = objSchedule.VerifiedTime.Value;
@@ -179,8 +179,8 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].ClassSubId = objSchedule.ClassSubId;
                     resourceForSchedule[0].Description = objSchedule.Description;
                     resourceForSchedule[0].vGuid = objSchedule.vGuid;
-                    resourceForSchedule[0].MAXCapacity = new short?(JSONConversion.assignShort((object)objSchedule.MAXCapacity));
-                    resourceForSchedule[0].MAXWaitList = new short?(JSONConversion.assignShort((object)objSchedule.MAXWaitList));
+                    resourceForSchedule[0].MAXCapacity = JSONConversion.assignShort(objSchedule.MAXCapacity);
+                    resourceForSchedule[0].MAXWaitList = JSONConversion.assignShort(objSchedule.MAXWaitList);
                     resourceForSchedule[0].RecordType = objSchedule.RecordType;
                     resourceForSchedule[0].IsRecurring = objSchedule.IsRecurring;
                     resourceForSchedule[0].SessionNature = objSchedule.SessionNature;
@@ -188,11 +188,11 @@ namespace AccessControl_V2_Service
                     ScheduleBLL.ScheduleMembers = resourceForSchedule;
                     ScheduleBLL.ScheduleXRef_Users_Update();
                     ScheduleBLL.ScheduleXRef_Members_Update();
-                    if (objSchedule != null && schedule7.ScheduleMembers[0].StatusId != Convert.ToByte((object)objMembers.StatusId))
+                    if (objSchedule != null && schedule7.ScheduleMembers[0].StatusId != Convert.ToByte(objMembers.StatusId))
                     {
-                        ScheduleBLL.LoggedInUser = new int?(objSchedule.UpdatedBy.Value);
+                        ScheduleBLL.LoggedInUser = objSchedule.UpdatedBy.Value;
                         ScheduleBLL.LoggedInUserName = objSchedule.UpdatedByName;
-                        ScheduleBLL.TenantId = new int?(objMembers.TenantId);
+                        ScheduleBLL.TenantId = objMembers.TenantId;
                         string Appt_Status_Reason = string.Empty;
                         ScheduleBLL.isapirequest = true;
                         if (ScheduleBLL.Schedule_MemberAppointmentStatus_Update(objMembers.MemberId, objSchedule.XREF_ScheduleId, schedule7.ScheduleMembers[0].StatusId, objMembers.StatusId, Appt_Status_Reason, false, ref str) > 0L)
@@ -225,7 +225,7 @@ namespace AccessControl_V2_Service
                 {
                     tran.Rollback();
                 }
-                logContext.Add("Data", (object)("{'success':'false','message':'" + ex.Message + "'}"));
+                logContext.Add("Data", "{'success':'false','message':'" + ex.Message + "'}");
 
                 return ex.ToString();
             }

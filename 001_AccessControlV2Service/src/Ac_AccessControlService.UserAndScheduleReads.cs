@@ -56,7 +56,7 @@ namespace AccessControl_V2_Service
                             _AC_Users.PasswordUpdatedDate = FFConversion.AssignDateTime(_reader["PasswordUpdatedDate"]);
                             if (!_reader["Template"].Equals(System.DBNull.Value))
                             {
-                                _AC_Users.Template = (byte[])Common.Helper.HexaDecimalToByteArray(System.Text.Encoding.UTF8.GetString((byte[])_reader["Template"]));
+                                _AC_Users.Template = Common.Helper.HexaDecimalToByteArray(System.Text.Encoding.UTF8.GetString((byte[])_reader["Template"]));
                             }
                             else
                             {
@@ -64,7 +64,7 @@ namespace AccessControl_V2_Service
                             }
                             if (!_reader["Template2"].Equals(System.DBNull.Value))
                             {
-                                _AC_Users.Template2 = (byte[])Common.Helper.HexaDecimalToByteArray(System.Text.Encoding.UTF8.GetString((byte[])_reader["Template2"]));
+                                _AC_Users.Template2 = Common.Helper.HexaDecimalToByteArray(System.Text.Encoding.UTF8.GetString((byte[])_reader["Template2"]));
                             }
                             else
                             {
@@ -72,7 +72,7 @@ namespace AccessControl_V2_Service
                             }
                             if (!_reader["Template3"].Equals(System.DBNull.Value))
                             {
-                                _AC_Users.Template3 = (byte[])Common.Helper.HexaDecimalToByteArray(System.Text.Encoding.UTF8.GetString((byte[])_reader["Template3"]));
+                                _AC_Users.Template3 = Common.Helper.HexaDecimalToByteArray(System.Text.Encoding.UTF8.GetString((byte[])_reader["Template3"]));
                             }
                             else
                             {

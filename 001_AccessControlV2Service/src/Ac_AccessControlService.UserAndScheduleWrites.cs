@@ -248,7 +248,7 @@ namespace AccessControl_V2_Service
             {
                 foreach (Schedule objSchedule in objSchedules)
                 {
-                    var schedulexrefUser = objXrefUsers.Where(u => u.ScheduleId == objSchedule.ScheduleId && u.UserId == (long?)objSchedule.HostUserId && u.StartDate == objSchedule.StartDate && u.EndDate == objSchedule.EndDate && objSchedule.ClientXref_ScheduleId == u.ClientXref_ScheduleId);
+                    var schedulexrefUser = objXrefUsers.Where(u => u.ScheduleId == objSchedule.ScheduleId && u.UserId == objSchedule.HostUserId && u.StartDate == objSchedule.StartDate && u.EndDate == objSchedule.EndDate && objSchedule.ClientXref_ScheduleId == u.ClientXref_ScheduleId);
                     var schedulexrefMember = objXrefMembers.Where(m => m.ScheduleId == objSchedule.ScheduleId && m.StartDate == objSchedule.StartDate && m.EndDate == objSchedule.EndDate && objSchedule.ClientXref_ScheduleId == m.ClientXref_ScheduleId);
                     ScheduleXref_Users scxrefUser = new ScheduleXref_Users();
                     ScheduleXref_Members scxrefMem = new ScheduleXref_Members();
