@@ -209,7 +209,7 @@ namespace AccessControl_V2_Service
                         Xref_ScheduleId=result,
                         ScheduleId=objPf.ScheduleId,
                         UserId=(int)objPf.HostUserId,
-                        StatusId = 1,
+                        StatusId = (byte)ScheduleStatus.Booked,
                         PurposeId = (int)objPf.PurposeId,
                         PurposeName = objPf.PurposeName,
                         TenantId = (int)objPf.TenantId,
@@ -249,7 +249,7 @@ namespace AccessControl_V2_Service
                          MachineId = objSchedule.MachineId,
                          StartDate = objPf.StartDate,
                          EndDate = objPf.EndDate,
-                            StatusId = 1,
+                            StatusId = (byte)ScheduleStatus.Booked,
                             UpdatedBy = (int)objSchedule.CreatedBy,
                             UpdatedDate =objSchedule.CreatedDate,
                             Reason = "",                            
@@ -294,7 +294,7 @@ namespace AccessControl_V2_Service
                     {
                         object[] transobj = new object[2] { tran, System.Convert.ToInt32(objMembers.TenantId) };
                         long lngXRef_ScheduleId = System.Convert.ToInt64(result);
-                        byte oldAppointmentStatus = System.Convert.ToByte((ScheduleStatus)1);
+                        byte oldAppointmentStatus = System.Convert.ToByte(ScheduleStatus.Booked);
                         byte newAppointmentStatus = System.Convert.ToByte(objMembers.StatusId);
                         int memberId = Convert.ToInt32(objMembers.MemberId);
                         Int32 returnValue = Convert.ToInt32(objMembers.TenantId);
