@@ -18,7 +18,7 @@ namespace AccessControl_V2_Service
     {
         private string UpdateSchedule(Entities.Schedule objSchedule, ScheduleXref_Users objUsers, ScheduleXref_Members objMembers)
         {
-            string str = string.Empty;
+            string strMessage = string.Empty;
             MySqlTransaction tran = null;
             Hashtable logContext = new Hashtable();
             Hashtable SessionInfo = new Hashtable();
@@ -79,16 +79,16 @@ namespace AccessControl_V2_Service
 
                 if (ScheduleBLL.IsMember.Value)
                 {
-                    Schedule schedule7 = ScheduleBLL.Schedule_GetByXREF_ScheduleId();
+                    Schedule savedSchedule = ScheduleBLL.Schedule_GetByXREF_ScheduleId();
 
                     ScheduleXRef_Users[] scheduleXrefUsersArray = new ScheduleXRef_Users[1];
                     scheduleXrefUsersArray[0] = new ScheduleXRef_Users();
                     scheduleXrefUsersArray[0].Xref_ScheduleId = objUsers.Xref_ScheduleId;
                     scheduleXrefUsersArray[0].ScheduleId = objUsers.ScheduleId;
                     scheduleXrefUsersArray[0].UserId = objUsers.UserId;
-                    if (schedule7.ScheduleUsers[0].StatusId != Convert.ToByte(objUsers.StatusId))
+                    if (savedSchedule.ScheduleUsers[0].StatusId != Convert.ToByte(objUsers.StatusId))
                     {
-                        scheduleXrefUsersArray[0].StatusId = schedule7.ScheduleUsers[0].StatusId;
+                        scheduleXrefUsersArray[0].StatusId = savedSchedule.ScheduleUsers[0].StatusId;
                     }
                     else
                     {
@@ -137,9 +137,9 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].MachineId = objSchedule.MachineId;
                     resourceForSchedule[0].StartDate = objMembers.StartDate;
                     resourceForSchedule[0].EndDate = objMembers.EndDate;
-                    if (schedule7.ScheduleMembers[0].StatusId != Convert.ToByte(objMembers.StatusId))
+                    if (savedSchedule.ScheduleMembers[0].StatusId != Convert.ToByte(objMembers.StatusId))
                     {
-                        resourceForSchedule[0].StatusId = schedule7.ScheduleMembers[0].StatusId;
+                        resourceForSchedule[0].StatusId = savedSchedule.ScheduleMembers[0].StatusId;
                     }
                     else
                     {
@@ -150,12 +150,12 @@ namespace AccessControl_V2_Service
                     resourceForSchedule[0].UpdatedDate = objMembers.UpdatedDate;
                     resourceForSchedule[0].Reason = objMembers.Reason;
 
-                    if (!ScheduleBLL.IsSessionAvailable(resourceForSchedule[0].MemberId, ref SessionInfo, ref str))
+                    if (!ScheduleBLL.IsSessionAvailable(resourceForSchedule[0].MemberId, ref SessionInfo, ref strMessage))
                     {
-                        if (str.ToLower() != "sorry! all available appointments for this purpose have been booked.")
+                        if (strMessage.ToLower() != "sorry! all available appointments for this purpose have been booked.")
                         {
                             tran.Rollback();
-                            return str;
+                            return strMessage;
                         }
                     }
                     resourceForSchedule[0].MemberProductInfoId = (int)SessionInfo["MemberProductinfoId"];
@@ -188,14 +188,14 @@ namespace AccessControl_V2_Service
                     ScheduleBLL.ScheduleMembers = resourceForSchedule;
                     ScheduleBLL.ScheduleXRef_Users_Update();
                     ScheduleBLL.ScheduleXRef_Members_Update();
-                    if (objSchedule != null && schedule7.ScheduleMembers[0].StatusId != Convert.ToByte(objMembers.StatusId))
+                    if (objSchedule != null && savedSchedule.ScheduleMembers[0].StatusId != Convert.ToByte(objMembers.StatusId))
                     {
                         ScheduleBLL.LoggedInUser = objSchedule.UpdatedBy.Value;
                         ScheduleBLL.LoggedInUserName = objSchedule.UpdatedByName;
                         ScheduleBLL.TenantId = objMembers.TenantId;
                         string Appt_Status_Reason = string.Empty;
                         ScheduleBLL.isapirequest = true;
-                        if (ScheduleBLL.Schedule_MemberAppointmentStatus_Update(objMembers.MemberId, objSchedule.XREF_ScheduleId, schedule7.ScheduleMembers[0].StatusId, objMembers.StatusId, Appt_Status_Reason, false, ref str) > 0L)
+                        if (ScheduleBLL.Schedule_MemberAppointmentStatus_Update(objMembers.MemberId, objSchedule.XREF_ScheduleId, savedSchedule.ScheduleMembers[0].StatusId, objMembers.StatusId, Appt_Status_Reason, false, ref strMessage) > 0L)
                         {
                             if (tran != null && tran.Connection != null)
                             {
@@ -209,7 +209,7 @@ namespace AccessControl_V2_Service
                             {
                                 tran.Rollback();
                             }
-                            return str;
+                            return strMessage;
                         }
                     }
                 }
