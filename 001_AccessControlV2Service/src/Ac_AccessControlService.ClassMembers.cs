@@ -297,7 +297,6 @@ namespace AccessControl_V2_Service
                         byte oldAppointmentStatus = System.Convert.ToByte(ScheduleStatus.Booked);
                         byte newAppointmentStatus = System.Convert.ToByte(objMembers.StatusId);
                         int memberId = Convert.ToInt32(objMembers.MemberId);
-                        Int32 returnValue = Convert.ToInt32(objMembers.TenantId);
                         string strMesg = string.Empty;
                         AldeRix.FFBusinessLogic.ScheduleBLL objPfClass = new AldeRix.FFBusinessLogic.ScheduleBLL();
                         objPfClass.LoggedInUser = (int)objSchedule.CreatedBy;
@@ -326,9 +325,8 @@ namespace AccessControl_V2_Service
                             {
                                 objPfClass.tran = DataProvider.GetTransaction();
                             }
-                            string vguid_ = string.Empty;
                             objPfClass.isapirequest = true;
-                            objPfClass.Schedule_MemberAppointmentStatus_Update(memberId, lngXRef_ScheduleId, oldAppointmentStatus, newAppointmentStatus, vguid_, false, ref strMesg, new object[] { });
+                            objPfClass.Schedule_MemberAppointmentStatus_Update(memberId, lngXRef_ScheduleId, oldAppointmentStatus, newAppointmentStatus, string.Empty, false, ref strMesg, new object[] { });
                             if (!string.IsNullOrEmpty(strMesg))
                             {
                                 tran.Rollback();
