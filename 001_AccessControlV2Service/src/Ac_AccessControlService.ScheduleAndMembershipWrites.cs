@@ -482,11 +482,11 @@ namespace AccessControl_V2_Service
         {
             if (ValidateMachine(Tenantid, MachineKey))
             {
-                MySqlParameter[] loginParameters = {new MySqlParameter("@Tenantid", Tenantid),
+                MySqlParameter[] param = {new MySqlParameter("@Tenantid", Tenantid),
 														        new MySqlParameter("@MemberId", MemberId),new MySqlParameter("@MemberProductInfoId", MemberProductInfoId),
 														          new MySqlParameter("@ServerDateTime", Helper.ToDateTime(ServerDateTime))
                                                              };
-                return Convert.ToDateTime(AccessControlSQL.Ac_UpdateProductFreezingMembership(DataProvider.GetConnection(), loginParameters));
+                return Convert.ToDateTime(AccessControlSQL.Ac_UpdateProductFreezingMembership(DataProvider.GetConnection(), param));
             }
             return null;
         }
@@ -495,9 +495,9 @@ namespace AccessControl_V2_Service
         {
             if (ValidateMachine(Tenantid, MachineKey))
             {
-                MySqlParameter[] loginParameters = {new MySqlParameter("@MemberId", MemberId),new MySqlParameter("@MemberProductInfoId", MemberProductInfoId)
+                MySqlParameter[] param = {new MySqlParameter("@MemberId", MemberId),new MySqlParameter("@MemberProductInfoId", MemberProductInfoId)
                                                         ,new MySqlParameter("@ValidFrom", Helper.ToDateTime(ValidFrom)),new MySqlParameter("@ValidTo", Helper.ToDateTime(ValidTo))};
-                return AccessControlSQL.Ac_UpdateFutureinactiveMembership(DataProvider.GetConnection(), loginParameters);
+                return AccessControlSQL.Ac_UpdateFutureinactiveMembership(DataProvider.GetConnection(), param);
             }
             return 0;
             
