@@ -381,7 +381,7 @@ namespace AccessControl_V2_Service
         public string IntimateAccessDeniedReasonToMember(List<InstantIntimationSent> instantIntimationSent)
         {
             StringBuilder s = new StringBuilder("");
-            sendmailwiththread smtlThread = new sendmailwiththread();
+            sendmailwiththread mailThread = new sendmailwiththread();
             DataSet dsSMSMemberAccessDenChk = new DataSet();
             DateTime dt;
 
@@ -404,12 +404,12 @@ namespace AccessControl_V2_Service
                 isSendEmail = false;
                 isCreateFollowup = false;
 
-                smtlThread.DeniedReason = instantIntimationSentItem.DeniedReason;
-                smtlThread.ProductType = instantIntimationSentItem.ProductType;
+                mailThread.DeniedReason = instantIntimationSentItem.DeniedReason;
+                mailThread.ProductType = instantIntimationSentItem.ProductType;
 
                 if (instantIntimationSentItem.MemberName != null)
                 {
-                    smtlThread.MemberName = instantIntimationSentItem.MemberName.Split(' ').First();
+                    mailThread.MemberName = instantIntimationSentItem.MemberName.Split(' ').First();
                 }
 
                 try
@@ -421,7 +421,7 @@ namespace AccessControl_V2_Service
                         if (dsSMSMemberAccessDenChk.Tables[3].Rows.Count > 0)
                         {
                             TenantTimeZone = dsSMSMemberAccessDenChk.Tables[3].Rows[0]["tent_timezone"].ToString();
-                            dt = smtlThread.GetCurrentTimeByTimeZone(TenantTimeZone).DateTime;
+                            dt = mailThread.GetCurrentTimeByTimeZone(TenantTimeZone).DateTime;
 
                             double hourDiff = dt.Subtract(Convert.ToDateTime(instantIntimationSentItem.SyncDate)).TotalHours;
 
@@ -444,10 +444,10 @@ namespace AccessControl_V2_Service
                     {
                         if (dsSMSMemberAccessDenChk.Tables[0].Rows.Count > 0)
                         {
-                            smtlThread.MemberId = instantIntimationSentItem.MemberID;
-                            smtlThread.TenantId = instantIntimationSentItem.TenantID;
-                            smtlThread.dtSMS = dsSMSMemberAccessDenChk.Tables[0];
-                            SMSresult = smtlThread.SMS_Send();
+                            mailThread.MemberId = instantIntimationSentItem.MemberID;
+                            mailThread.TenantId = instantIntimationSentItem.TenantID;
+                            mailThread.dtSMS = dsSMSMemberAccessDenChk.Tables[0];
+                            SMSresult = mailThread.SMS_Send();
                         }
                     }
                     //Followup
@@ -455,17 +455,17 @@ namespace AccessControl_V2_Service
                     {
                         if (dsSMSMemberAccessDenChk.Tables[1].Rows.Count > 0)
                         {
-                            smtlThread.MemberId = instantIntimationSentItem.MemberID;
-                            smtlThread.TenantId = instantIntimationSentItem.TenantID;
-                            smtlThread.UserId = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["UserId"].ToString();
+                            mailThread.MemberId = instantIntimationSentItem.MemberID;
+                            mailThread.TenantId = instantIntimationSentItem.TenantID;
+                            mailThread.UserId = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["UserId"].ToString();
 
-                            smtlThread.FollowupType = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["FollowupType"].ToString();
-                            smtlThread.Callresponse = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["Callresponse"].ToString();
-                            smtlThread.CallComment = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["CallComment"].ToString();
-                            smtlThread.callconvertibility = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["callconvertibility"].ToString();
-                            smtlThread.followupstatus = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["followupstatus"].ToString();
-                            smtlThread.TenantTimeZone = TenantTimeZone;
-                            Followupresult = smtlThread.CreateFollowup();
+                            mailThread.FollowupType = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["FollowupType"].ToString();
+                            mailThread.Callresponse = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["Callresponse"].ToString();
+                            mailThread.CallComment = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["CallComment"].ToString();
+                            mailThread.callconvertibility = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["callconvertibility"].ToString();
+                            mailThread.followupstatus = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["followupstatus"].ToString();
+                            mailThread.TenantTimeZone = TenantTimeZone;
+                            Followupresult = mailThread.CreateFollowup();
                         }
                     }
                     // Email
@@ -473,11 +473,11 @@ namespace AccessControl_V2_Service
                     {
                         if (dsSMSMemberAccessDenChk.Tables[2].Rows.Count > 0)
                         {
-                            smtlThread.TenantId = instantIntimationSentItem.TenantID;
+                            mailThread.TenantId = instantIntimationSentItem.TenantID;
                             if (dsSMSMemberAccessDenChk.Tables[1].Rows.Count > 0)
-                                smtlThread.UserId = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["UserId"].ToString();
-                            smtlThread.dtEmail = dsSMSMemberAccessDenChk.Tables[2];
-                            Emailresult = smtlThread.Send_Mail();
+                                mailThread.UserId = dsSMSMemberAccessDenChk.Tables[1].Rows[0]["UserId"].ToString();
+                            mailThread.dtEmail = dsSMSMemberAccessDenChk.Tables[2];
+                            Emailresult = mailThread.Send_Mail();
                         }
                     }
 
