@@ -209,7 +209,7 @@ namespace AccessControl_V2_Service
                         Xref_ScheduleId=result,
                         ScheduleId=objPf.ScheduleId,
                         UserId=(int)objPf.HostUserId,
-                        StatusId = 1,
+                        StatusId = (byte)ScheduleStatus.Booked,
                         PurposeId = (int)objPf.PurposeId,
                         PurposeName = objPf.PurposeName,
                         TenantId = (int)objPf.TenantId,
@@ -249,7 +249,7 @@ namespace AccessControl_V2_Service
                          MachineId = objSchedule.MachineId,
                          StartDate = objPf.StartDate,
                          EndDate = objPf.EndDate,
-                            StatusId = 1,
+                            StatusId = (byte)ScheduleStatus.Booked,
                             UpdatedBy = (int)objSchedule.CreatedBy,
                             UpdatedDate =objSchedule.CreatedDate,
                             Reason = "",                            
@@ -281,7 +281,7 @@ namespace AccessControl_V2_Service
                     objPf.ScheduleMembers[0].UnChargeablenoShow = (short)htSessionInfo["UnChargeablenoShow"];
                     objPf.ScheduleMembers[0].Used = Convert.ToBoolean(htSessionInfo["Used"]);
                     objPf.ScheduleMembers[0].TotalUsed = Convert.ToInt16(htSessionInfo["TotalUsed"]);
-                    objPf.ScheduleMembers[0].TotalBooked = (short)((short)1 + (short)htSessionInfo["TotalBooked"]);
+                    objPf.ScheduleMembers[0].TotalBooked = (short)(1 + (short)htSessionInfo["TotalBooked"]);
                     objPf.ScheduleMembers[0].TotalNoShow = Convert.ToInt16(htSessionInfo["TotalNoShow"]);
                     objPf.ScheduleMembers[0].IsLatest = true;
 
@@ -294,10 +294,9 @@ namespace AccessControl_V2_Service
                     {
                         object[] transobj = new object[2] { tran, System.Convert.ToInt32(objMembers.TenantId) };
                         long lngXRef_ScheduleId = System.Convert.ToInt64(result);
-                        byte oldAppointmentStatus = System.Convert.ToByte((ScheduleStatus)1);
+                        byte oldAppointmentStatus = System.Convert.ToByte(ScheduleStatus.Booked);
                         byte newAppointmentStatus = System.Convert.ToByte(objMembers.StatusId);
                         int memberId = Convert.ToInt32(objMembers.MemberId);
-                        Int32 returnValue = Convert.ToInt32(objMembers.TenantId);
                         string strMesg = string.Empty;
                         AldeRix.FFBusinessLogic.ScheduleBLL objPfClass = new AldeRix.FFBusinessLogic.ScheduleBLL();
                         objPfClass.LoggedInUser = (int)objSchedule.CreatedBy;
@@ -326,9 +325,8 @@ namespace AccessControl_V2_Service
                             {
                                 objPfClass.tran = DataProvider.GetTransaction();
                             }
-                            string vguid_ = string.Empty;
                             objPfClass.isapirequest = true;
-                            objPfClass.Schedule_MemberAppointmentStatus_Update(memberId, lngXRef_ScheduleId, oldAppointmentStatus, newAppointmentStatus, vguid_, false, ref strMesg, new object[] { });
+                            objPfClass.Schedule_MemberAppointmentStatus_Update(memberId, lngXRef_ScheduleId, oldAppointmentStatus, newAppointmentStatus, string.Empty, false, ref strMesg, new object[] { });
                             if (!string.IsNullOrEmpty(strMesg))
                             {
                                 tran.Rollback();
