@@ -193,10 +193,7 @@ namespace AldeRix.VelneVik
                 var parameter = new MySqlParameter[1];
                 parameter[0] = new MySqlParameter("p_UpdateProductTypemaster",JsonConvert.SerializeObject(dt));
 
-                using (MySqlConnection conn = DataProvider.GetConnection())
-                { 
-                    dataSet = SqlHelper.ExecuteDataset(tran, "UpdateProducttypemastercenterlized", parameter);
-                 }
+                dataSet = SqlHelper.ExecuteDataset(tran, "UpdateProducttypemastercenterlized", parameter);
             }
             catch (Exception ex)
             {
