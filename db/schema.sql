@@ -759,10 +759,7 @@ BEGIN
   SELECT j.CompanyId, j.UserId, j.TenantId, j.FirstName, j.LastName, j.UserName, j.Logon, j.EmailId, j.Status, j.AccessTemplateRights,
     j.Notification, j.Role, j.Department, j.Designation, j.IPSetting, j.MobileNo, j.MobileCountryCode, j.DefaultLanguage, j.BirthDate, j.PasswordUpdatedDate,
     j.Template, j.Template2, j.Template3, j.EmployeeEnrollmentKey, j.TemplateUpdatedBy, j.TemplateUpdatedBy2, j.TemplateUpdatedBy3,
-    -- the service sends TemplateUpdatedDate2/3 as DateTime.ToString() (invariant culture: MM/dd/yyyy HH:mm:ss)
-    j.TemplateUpdatedDate,
-    IF(j.TemplateUpdatedDate2 LIKE '%/%', STR_TO_DATE(j.TemplateUpdatedDate2, '%m/%d/%Y %H:%i:%s'), j.TemplateUpdatedDate2),
-    IF(j.TemplateUpdatedDate3 LIKE '%/%', STR_TO_DATE(j.TemplateUpdatedDate3, '%m/%d/%Y %H:%i:%s'), j.TemplateUpdatedDate3),
+    j.TemplateUpdatedDate, j.TemplateUpdatedDate2, j.TemplateUpdatedDate3,
     j.EmployeeImagePath, j.AuthGroupId, j.RegistrationToTenantid,
     j.RegistrationDateTime, j.EmployeeEnrollmentKey_new, j.Privilege, j.MachineId, j.CreatedBy, j.UpdatedBy, j.CreatedDate, j.UpdatedDate,
     j.TemplateClearedBy, j.TemplateClearedDate, j.TZ_TemplateClearedDate, j.TZ_RegistrationDateTime, j.TZ_CreatedDate, j.TZ_UpdatedDate, v_event
@@ -777,8 +774,8 @@ BEGIN
     Template LONGTEXT PATH '$.Template', Template2 LONGTEXT PATH '$.Template2', Template3 LONGTEXT PATH '$.Template3',
     EmployeeEnrollmentKey VARCHAR(255) PATH '$.EmployeeEnrollmentKey', TemplateUpdatedBy INT PATH '$.TemplateUpdatedBy',
     TemplateUpdatedBy2 INT PATH '$.TemplateUpdatedBy2', TemplateUpdatedBy3 INT PATH '$.TemplateUpdatedBy3',
-    TemplateUpdatedDate DATETIME PATH '$.TemplateUpdatedDate', TemplateUpdatedDate2 VARCHAR(40) PATH '$.TemplateUpdatedDate2',
-    TemplateUpdatedDate3 VARCHAR(40) PATH '$.TemplateUpdatedDate3', EmployeeImagePath VARCHAR(500) PATH '$.EmployeeImagePath',
+    TemplateUpdatedDate DATETIME PATH '$.TemplateUpdatedDate', TemplateUpdatedDate2 DATETIME PATH '$.TemplateUpdatedDate2',
+    TemplateUpdatedDate3 DATETIME PATH '$.TemplateUpdatedDate3', EmployeeImagePath VARCHAR(500) PATH '$.EmployeeImagePath',
     AuthGroupId SMALLINT PATH '$.AuthGroupId', RegistrationToTenantid INT PATH '$.RegistrationToTenantid',
     RegistrationDateTime DATETIME PATH '$.RegistrationDateTime', EmployeeEnrollmentKey_new INT PATH '$.EmployeeEnrollmentKey_new',
     Privilege VARCHAR(50) PATH '$.Privilege', MachineId INT PATH '$.MachineId', CreatedBy INT PATH '$.CreatedBy', UpdatedBy INT PATH '$.UpdatedBy',

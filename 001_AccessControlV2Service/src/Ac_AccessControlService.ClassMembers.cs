@@ -20,7 +20,6 @@ namespace AccessControl_V2_Service
         {
             string strMessage = string.Empty;
             List<AppmtSuccessMsgList> objAppointmentSuccessMessageList = new List<AppmtSuccessMsgList>();
-            MySqlTransaction tran = DataProvider.GetTransaction();
 
             AldeRix.FFBusinessLogic.ScheduleBLL objPf = new AldeRix.FFBusinessLogic.ScheduleBLL();
             objPf.LoggedInUser = LoggedInUser;
@@ -37,6 +36,7 @@ namespace AccessControl_V2_Service
             objPf.SessionNature = schedule.SessionNature;
             objPf.ClassStatus = schedule.ClassStatus;
             objPf.isapirequest = true;
+            MySqlTransaction tran = DataProvider.GetTransaction();
             objPf.tran = tran;
             try
             {

@@ -98,12 +98,14 @@ namespace AccessControl_V2_Service
                                 {
                                     try
                                     {
-                                        FileStream fs = File.Open(_imagepath, FileMode.Open, FileAccess.Read);
-                                        BinaryReader br = new BinaryReader(fs);
-                                        br.BaseStream.Position = 0;
-                                        Byte[] imgbyte = br.ReadBytes(Convert.ToInt32(br.BaseStream.Length));
-                                        br.Close();
-                                        _AC_Users.EmployeeImage = imgbyte;
+                                        using (FileStream fs = File.Open(_imagepath, FileMode.Open, FileAccess.Read))
+                                        {
+                                            BinaryReader br = new BinaryReader(fs);
+                                            br.BaseStream.Position = 0;
+                                            Byte[] imgbyte = br.ReadBytes(Convert.ToInt32(br.BaseStream.Length));
+                                            br.Close();
+                                            _AC_Users.EmployeeImage = imgbyte;
+                                        }
                                     }
                                     catch (Exception ex)
                                     {

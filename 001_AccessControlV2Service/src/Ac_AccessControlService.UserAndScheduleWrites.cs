@@ -142,12 +142,12 @@ namespace AccessControl_V2_Service
                         if (data.TemplateUpdateddate2 == null)
                             r["TemplateUpdateddate2"] = DBNull.Value;
                         else
-                            r["TemplateUpdateddate2"] = data.TemplateUpdateddate2;
+                            r["TemplateUpdateddate2"] = Helper.ToDateTime(data.TemplateUpdateddate2);
 
                         if (data.TemplateUpdateddate3 == null)
                             r["TemplateUpdateddate3"] = DBNull.Value;
                         else
-                            r["TemplateUpdateddate3"] = data.TemplateUpdateddate3;
+                            r["TemplateUpdateddate3"] = Helper.ToDateTime(data.TemplateUpdateddate3);
 
                         r["EmployeeImagePath"] = data.EmployeeImagePath;
                         r["AuthGroupid"] = data.AuthGroupid;

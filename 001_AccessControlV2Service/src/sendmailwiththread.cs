@@ -119,20 +119,24 @@ public class sendmailwiththread
                     SetValue(ref MailFrom, ref username, ref MailPassword, ref MailSmtpServer, ref Mailport, ref isssl, TenantId);
 
 
-                    MailMessage mm = new MailMessage(MailFrom, emailaddress, subject, strbuilder.ToString());
-                    mm.IsBodyHtml = true;
-
-                    NetworkCredential nc = new NetworkCredential(username, MailPassword);
-                    SmtpClient sc = new SmtpClient(MailSmtpServer, Convert.ToInt32(Mailport));
-                    if (isssl.ToLower() == "yes")
+                    using (MailMessage mm = new MailMessage(MailFrom, emailaddress, subject, strbuilder.ToString()))
                     {
-                        sc.EnableSsl = true;
+                        mm.IsBodyHtml = true;
+
+                        NetworkCredential nc = new NetworkCredential(username, MailPassword);
+                        using (SmtpClient sc = new SmtpClient(MailSmtpServer, Convert.ToInt32(Mailport)))
+                        {
+                            if (isssl.ToLower() == "yes")
+                            {
+                                sc.EnableSsl = true;
+                            }
+
+                            sc.UseDefaultCredentials = false;
+                            sc.Credentials = nc;
+
+                            sc.Send(mm);
+                        }
                     }
-
-                    sc.UseDefaultCredentials = false;
-                    sc.Credentials = nc;
-
-                    sc.Send(mm);
                 }
             }
             catch (Exception)
@@ -248,28 +252,32 @@ public class sendmailwiththread
                     SetValue(ref MailFrom, ref username, ref MailPassword, ref MailSmtpServer, ref Mailport, ref isssl, Tenantid);
 
 
-                    MailMessage mm = new MailMessage(MailFrom, emailaddress, subject, strbuilder.ToString());
-                    mm.IsBodyHtml = true;
-                    Attachment attachmentvar = null;
-                    if (strAttachment != null)
+                    using (MailMessage mm = new MailMessage(MailFrom, emailaddress, subject, strbuilder.ToString()))
                     {
-                        foreach (string att in strAttachment)
+                        mm.IsBodyHtml = true;
+                        Attachment attachmentvar = null;
+                        if (strAttachment != null)
                         {
-                            attachmentvar = new Attachment(att);
-                            mm.Attachments.Add(attachmentvar);
+                            foreach (string att in strAttachment)
+                            {
+                                attachmentvar = new Attachment(att);
+                                mm.Attachments.Add(attachmentvar);
+                            }
+                        }
+                        NetworkCredential nc = new NetworkCredential(username, MailPassword);
+                        using (SmtpClient sc = new SmtpClient(MailSmtpServer, Convert.ToInt32(Mailport)))
+                        {
+                            if (isssl.ToLower() == "yes")
+                            {
+                                sc.EnableSsl = true;
+                            }
+
+                            sc.UseDefaultCredentials = false;
+                            sc.Credentials = nc;
+
+                            sc.Send(mm);
                         }
                     }
-                    NetworkCredential nc = new NetworkCredential(username, MailPassword);
-                    SmtpClient sc = new SmtpClient(MailSmtpServer, Convert.ToInt32(Mailport));
-                    if (isssl.ToLower() == "yes")
-                    {
-                        sc.EnableSsl = true;
-                    }
-
-                    sc.UseDefaultCredentials = false;
-                    sc.Credentials = nc;
-
-                    sc.Send(mm);
                 }
             }
             catch (Exception)
@@ -520,19 +528,23 @@ public class sendmailwiththread
 
                 SetValue(ref Mailfrom, ref username, ref Mailpassword, ref MailsmtpServer, ref Mailportno, ref isssl, TenantId);
 
-                MailMessage mm = new MailMessage(Mailfrom, Toaddress, subject, message);
-                mm.IsBodyHtml = true;
-
-                NetworkCredential nc = new NetworkCredential(username, Mailpassword);
-                SmtpClient sc = new SmtpClient(MailsmtpServer, Convert.ToInt32(Mailportno));
-                if (isssl.ToLower() == "yes")
+                using (MailMessage mm = new MailMessage(Mailfrom, Toaddress, subject, message))
                 {
-                    sc.EnableSsl = true;
-                }
-                sc.UseDefaultCredentials = false;
-                sc.Credentials = nc;
+                    mm.IsBodyHtml = true;
 
-                sc.Send(mm);
+                    NetworkCredential nc = new NetworkCredential(username, Mailpassword);
+                    using (SmtpClient sc = new SmtpClient(MailsmtpServer, Convert.ToInt32(Mailportno)))
+                    {
+                        if (isssl.ToLower() == "yes")
+                        {
+                            sc.EnableSsl = true;
+                        }
+                        sc.UseDefaultCredentials = false;
+                        sc.Credentials = nc;
+
+                        sc.Send(mm);
+                    }
+                }
             }
 
             catch (Exception)
