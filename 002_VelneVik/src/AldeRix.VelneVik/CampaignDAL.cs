@@ -811,10 +811,10 @@ namespace AldeRix.VelneVik
             string JSONString_Param1 = JsonConvert.SerializeObject(dtadditionalpayment);
 
 
+        MySqlConnection myConnection = null;
         try
         {
             MySqlCommand cmd = new MySqlCommand();
-            MySqlConnection myConnection = null;
             myConnection = DataProvider.GetConnection();
             myConnection.Open();
             cmd.Transaction = tran;
@@ -834,6 +834,11 @@ namespace AldeRix.VelneVik
         catch (Exception SqlEx)
         {
             throw SqlEx;
+        }
+        finally
+        {
+            if (myConnection != null)
+                myConnection.Close();
         }
 
     }

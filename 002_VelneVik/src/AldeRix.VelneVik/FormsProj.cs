@@ -67,13 +67,18 @@ namespace AldeRix.VelneVik
             MySqlCommand objCommand = new MySqlCommand();
             MySqlConnection objCon = DataProvider.GetConnection();
             objCon.Open();
-
-            objCommand.Connection = objCon;
-            objCommand.CommandType = CommandType.StoredProcedure;
-            objCommand.CommandText = "Proc_FormsData_Insert_New";
-            objCommand.Parameters.Add(new MySqlParameter("FormsData", JsonData));
-            number = Convert.ToInt32(objCommand.ExecuteScalar());
-            objCon.Close();
+            try
+            {
+                objCommand.Connection = objCon;
+                objCommand.CommandType = CommandType.StoredProcedure;
+                objCommand.CommandText = "Proc_FormsData_Insert_New";
+                objCommand.Parameters.Add(new MySqlParameter("FormsData", JsonData));
+                number = Convert.ToInt32(objCommand.ExecuteScalar());
+            }
+            finally
+            {
+                objCon.Close();
+            }
 
             return number;
         }
@@ -88,13 +93,18 @@ namespace AldeRix.VelneVik
             MySqlCommand objCommand = new MySqlCommand();
             MySqlConnection objCon = DataProvider.GetConnection();
             objCon.Open();
-
-            objCommand.Connection = objCon;
-            objCommand.CommandType = CommandType.StoredProcedure;
-            objCommand.CommandText = "Proc_FormsDataUpload_INSERT";
-            objCommand.Parameters.Add(new MySqlParameter("FormsUpload", JsonData));
-            number = Convert.ToInt32(objCommand.ExecuteScalar());
-            objCon.Close();
+            try
+            {
+                objCommand.Connection = objCon;
+                objCommand.CommandType = CommandType.StoredProcedure;
+                objCommand.CommandText = "Proc_FormsDataUpload_INSERT";
+                objCommand.Parameters.Add(new MySqlParameter("FormsUpload", JsonData));
+                number = Convert.ToInt32(objCommand.ExecuteScalar());
+            }
+            finally
+            {
+                objCon.Close();
+            }
 
             return number;
         }
